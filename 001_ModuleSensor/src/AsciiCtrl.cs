@@ -27,7 +27,7 @@ namespace ModuleSensor
             listViewData.Columns.Add("原始数据");
 
             #region ColumnData
-            ColumnData cItem;
+            columninfo cItem;
             for (int i = 0; i < Common.asciiXML.columnArr.Count; i++)
             {
                 cItem = Common.asciiXML.columnArr[i];
@@ -112,6 +112,8 @@ namespace ModuleSensor
         ///受重置窗体事件影响，第一次始终会被重置两次，但第二次为推荐值
         private void groupBox1_Resize(object sender, EventArgs e)
         {
+            // 界面自动缩放（InitializeComponent内）引发的Resize早于列创建，此时不调整
+            if (listViewData.Columns.Count < 3) return;
             // Column 2 takes the width left after the fixed 90 px data columns, the first two
             // columns and 30 px of margin. For example, 640 - 3*90 - 45 - 90 - 30 = 205. The
             // result can go negative on a narrow control.
@@ -435,7 +437,8 @@ namespace ModuleSensor
         //定位按钮的位置
         private void autoFitBtnPlace()
         {
-            if (Common.asciiXML.commandArr.Count > 0)
+            // 界面自动缩放（InitializeComponent内）引发的Resize早于按钮创建，此时不排列
+            if (Common.asciiXML.commandArr.Count > 0 && Common.asciiXML.commandArr[0].cmdlabel != null)
             {
                 int tabpanelWidth = tabFixedCmd.Width;
                 int curBtnLocationX = 5, curBtnLocationY = 5, BetweenBtnInterval = 5;

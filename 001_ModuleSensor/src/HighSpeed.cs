@@ -145,6 +145,8 @@ namespace ModuleSensor
         /// <param name="e"></param>
         private void groupBox1_Resize(object sender, EventArgs e)
         {
+            // 界面自动缩放（InitializeComponent内）引发的Resize早于列创建，此时不调整
+            if (listViewData.Columns.Count < 3) return;
             // The raw data column takes whatever width is left after the fixed 90-pixel value
             // columns, the first two columns, and a 30-pixel margin.
             listViewData.Columns[2].Width = listViewData.Width - Common.highSpeedXML.columnArr.Count * 90 - listViewData.Columns[0].Width - listViewData.Columns[1].Width - 30;
@@ -510,7 +512,7 @@ namespace ModuleSensor
                                             }
                                             if (Common.highSpeedXML.columnArr[iNum].rfuncId != -1)
                                             {
-                                                if (!Common.JavaExe.bCallFunc(strValue.Trim(), Common.highSpeedXML.columnArr[iNum].rfuncId, ref parmValue))
+                                                if (!Common.JavaExe.bCallFunc(strValue.Trim(), Common.highSpeedXML.columnArr[iNum].rfuncId, out parmValue))
                                                 {
                                                     parmValue = "";
                                                 }
@@ -665,7 +667,8 @@ namespace ModuleSensor
         private void autoFitBtnPlace()
         {
             //在固定指令页的宽度范围内，放置按钮
-            if (Common.highSpeedXML.commandArr.Count > 0)
+            // 界面自动缩放（InitializeComponent内）引发的Resize早于按钮创建，此时不排列
+            if (Common.highSpeedXML.commandArr.Count > 0 && Common.highSpeedXML.commandArr[0].cmdlabel != null)
             {
                 //获取固定指令页的控件宽度
                 int conwd = tabFixedCmd.Width;

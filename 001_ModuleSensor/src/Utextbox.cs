@@ -103,7 +103,7 @@ namespace ModuleSensor
             {
                 // Device addresses are hex strings, so "1A" is device 26. A string that isn't hex
                 // throws.
-                if (Common.SAgreement.getRead(System.Convert.ToByte(this.deviceArr[i], 16), num, 1, out array) == 0)
+                if (Common.SAgreement.getRead(System.Convert.ToByte(this.deviceArr[i], 16), num, 1, ref array) == 0)
                 {
                     // Cleared before the request is queued so that the wait below reacts only to
                     // this reply. Only a statu of 1 counts as success.

@@ -121,7 +121,8 @@ namespace ModuleSensor
         /// </summary>
         private void autoFitBtnPlace()
         {
-            if (Common.modbusXML.commandArr.Count>0)
+            // 界面自动缩放（InitializeComponent内）引发的Resize早于按钮创建，此时不排列
+            if (Common.modbusXML.commandArr.Count>0 && Common.modbusXML.commandArr[0].cmdlabel != null)
             {
                 //调用道软件的命令有多少个
                 //调整按钮位置
