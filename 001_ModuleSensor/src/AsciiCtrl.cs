@@ -367,11 +367,11 @@ namespace ModuleSensor
                                                         if (Common.asciiXML.columnArr[j - 2].rfun != string.Empty)
                                                         {
                                                             // When a column has an rfun, the displayed value
-                                                            // comes from that function applied to the column's
-                                                            // previous stored value, not from sdata[j].
+                                                            // comes from that function applied to this record's
+                                                            // field sdata[j].
                                                             // Backslashes are doubled before the call. A failed
                                                             // call shows an empty string.
-                                                            if (!Common.JavaExe.bCallFunc(Common.asciiXML.columnArr[j - 2].value.Replace("\\", "\\\\"), Common.asciiXML.columnArr[j - 2].rfun, out parmValue))
+                                                            if (!Common.JavaExe.bCallFunc(sdata[j].Replace("\\", "\\\\"), Common.asciiXML.columnArr[j - 2].rfun, out parmValue))
                                                                 parmValue = "";
                                                         }
                                                         else

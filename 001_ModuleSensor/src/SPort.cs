@@ -45,7 +45,6 @@ namespace ModuleSensor
                 com.Parity = Parity;                  //无奇偶标校位
                 com.WriteTimeout = WriteTimeout;         //设置过时时间
                 com.ReadTimeout = ReadTimeout;
-                com.ReceivedBytesThreshold = 1;  //接收字节 
 
                 //打开该端口
                 com.Open();
