@@ -21,6 +21,5 @@ line_start() {
 
 line_stop() {
     [ -n "$LINE_PID" ] && kill "$LINE_PID" 2>/dev/null
-    pkill -f "SensorModule.exe" 2>/dev/null
     LINE_PID=
 }

@@ -25,6 +25,7 @@ namespace ModuleSensor
         Thread SportTh;
         Thread DownCommandTh;
         FrmRedReadWrite frmRedReadWrite = null;
+        FrmLeftTool frmShowHid = null;
         string TempSerialPort = "";
 
         bool bolCloseSport = false;
@@ -74,6 +75,11 @@ namespace ModuleSensor
                 // The form is centred on the primary screen after the configured size is applied.
                 this.Location = new Point((Screen.PrimaryScreen.Bounds.Width - this.Width) / 2, (Screen.PrimaryScreen.Bounds.Height - this.Height) / 2);
                 panelLeft.Visible = false;
+                //设备列表的隐藏工具箱
+                frmShowHid = new FrmLeftTool();
+                frmShowHid.ShowTool += FrmShowHid_ShowTool;
+                frmShowHid.Show(this);
+                moveleftFrmPlace();
 
                 //读取翻译文件
                 Common.LanguageC.EnumControlConvertLanguage(this, "message");
@@ -465,6 +471,7 @@ namespace ModuleSensor
         {
            
             panelLeft.Visible = IsShow;
+            moveleftFrmPlace();
         }
         /// <summary>
         /// 设备勾选改变后的事件（联动模式时，信息显示）
@@ -899,9 +906,15 @@ namespace ModuleSensor
             base.WndProc(ref m);
         }
 
+        /// <summary>
+        /// 工具箱紧贴设备列表右侧（列表隐藏时贴窗体左边），只在Modbus模式显示
+        /// </summary>
         private void moveleftFrmPlace()
         {
-            
+            if (frmShowHid == null)
+                return;
+            frmShowHid.Visible = Common.curMode == 1;
+            frmShowHid.Location = PointToScreen(new Point(panelLeft.Visible ? panelLeft.Right : 0, panelLeft.Top + (panelLeft.Height - frmShowHid.Height) / 2));
         }
         /// <summary>
         /// 串口波特率设置事件
@@ -1061,6 +1074,7 @@ namespace ModuleSensor
                 asciiCtrl.getCurTabsName();
             }
             panelLeft.Visible = Common.curMode == 1;
+            moveleftFrmPlace();
             bolChangingMode = false;
             this.Enabled = true;
         }

@@ -86,7 +86,7 @@ namespace ModuleSensor
                     Common.modbusXML.RegArr[uaddr].statu = 0;
 
                     DownCommand dcmd = new DownCommand(cMode);
-                    dcmd.cIndex = cIndex;
+                    dcmd.cIndex = uaddr;
                     dcmd.iType = 1;
                     dcmd.bolSearch = true;
                     dcmd.delay = 200;

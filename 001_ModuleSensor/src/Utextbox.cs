@@ -109,7 +109,7 @@ namespace ModuleSensor
                     // this reply. Only a statu of 1 counts as success.
                     Common.modbusXML.RegArr[(int)num].statu = 0;
                     DownCommand downCommand = new DownCommand(1);
-                    downCommand.cIndex = this.cIndex;
+                    downCommand.cIndex = num;
                     downCommand.iType = 1;
                     downCommand.bolSearch = true;
                     downCommand.delay = 200;

@@ -33,6 +33,7 @@ namespace ModuleSensor
             this.panel3 = new System.Windows.Forms.Panel();
             this.btnSingleRead = new System.Windows.Forms.Button();
             this.panel2 = new System.Windows.Forms.Panel();
+            this.btnParmCommand = new System.Windows.Forms.Button();
             this.chkSelect = new System.Windows.Forms.CheckBox();
             this.btnRead = new System.Windows.Forms.Button();
             this.panel1 = new System.Windows.Forms.Panel();
@@ -83,11 +84,22 @@ namespace ModuleSensor
             // 
             // panel2
             // 
+            this.panel2.Controls.Add(this.btnParmCommand);
             this.panel2.Dock = System.Windows.Forms.DockStyle.Right;
             this.panel2.Location = new System.Drawing.Point(610, 0);
             this.panel2.Name = "panel2";
             this.panel2.Size = new System.Drawing.Size(118, 41);
             this.panel2.TabIndex = 6;
+            // 
+            // btnParmCommand
+            // 
+            this.btnParmCommand.Location = new System.Drawing.Point(3, 10);
+            this.btnParmCommand.Name = "btnParmCommand";
+            this.btnParmCommand.Size = new System.Drawing.Size(113, 27);
+            this.btnParmCommand.TabIndex = 0;
+            this.btnParmCommand.Text = "控制指令";
+            this.btnParmCommand.UseVisualStyleBackColor = true;
+            this.btnParmCommand.Click += new System.EventHandler(this.btnParmCommand_Click);
             // 
             // chkSelect
             // 
@@ -279,6 +291,7 @@ namespace ModuleSensor
         private System.Windows.Forms.Panel panel3;
         private System.Windows.Forms.Button btnSingleRead;
         private System.Windows.Forms.Panel panel2;
+        private System.Windows.Forms.Button btnParmCommand;
         private System.Windows.Forms.CheckBox chkSelect;
         private System.Windows.Forms.Button btnRead;
         private System.Windows.Forms.Panel panel1;

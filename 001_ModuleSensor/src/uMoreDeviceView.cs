@@ -456,7 +456,7 @@ namespace ModuleSensor
                     // The column is computed from this device's position in DeviceList, so devices
                     // must only be appended. RemoveDevice rebuilds everything to keep the
                     // positions right.
-                    RowColKeyConn.Add(keyV, new int[2] { i, (DeviceList.Count - 1) * 3 + FixCol + FixCol + 1 });
+                    RowColKeyConn.Add(keyV, new int[2] { i, (DeviceList.Count - 1) * 3 + FixCol + 3 });
                 }
                 dataView1.MergeHeader();
             }
