@@ -104,9 +104,10 @@ namespace ModuleSensor
                         lBytes.Insert(0, 0x00);
                     }
                     datas = lBytes.ToArray();
-                    // Modes 1 and 2 reverse the bytes. {0x12, 0xAB} becomes {0xAB, 0x12}, which
-                    // ToInt16 reads low byte first as 0x12AB.
-                    if (Common.curMode == 1 || Common.curMode==2)
+                    // Hex text is high byte first, so modes 1 and 2 reverse its bytes. {0x12, 0xAB}
+                    // becomes {0xAB, 0x12}, which ToInt16 reads low byte first as 0x12AB. Decimal
+                    // bytes from BitConverter are already low byte first.
+                    if (chkHex.Checked && (Common.curMode == 1 || Common.curMode==2))
                     {
                         List<byte> lBytes2 = new List<byte>();
                         for (int i = lBytes.Count - 1; i >= 0; i--)
