@@ -148,16 +148,25 @@ namespace ModuleSensor.Tests
         /// </summary>
         static void Record()
         {
+            Out("record.caption", RecordDuring("record", () => Thread.Sleep(1500)));
+            Out("record.messages", TakeMessages());
+        }
+
+        /// <summary>
+        /// Records while the action runs; gives the menu caption while recording, writes the file's name and first lines.
+        /// </summary>
+        static string RecordDuring(string job, Action action)
+        {
             ToolStripMenuItem item = F<ToolStripMenuItem>(main, "toolRecordDataStripMenuItem");
             TakeMessages();
             Ui(() => item.PerformClick());
-            Out("record.caption", Ui(() => item.Text));
-            Thread.Sleep(1500);
+            string caption = Ui(() => item.Text);
+            action();
             Ui(() => item.PerformClick());
             Thread.Sleep(500);
-            Out("record.messages", TakeMessages());
-            Out("record.file", Path.GetFileName(Common.strlogFile));
-            Out("record.lines", string.Join(";", File.ReadAllLines(Common.strlogFile.Replace('\\', '/')).Take(4)));
+            Out(job + ".file", Path.GetFileName(Common.strlogFile));
+            Out(job + ".lines", string.Join(";", File.ReadAllLines(Common.strlogFile.Replace('\\', '/')).Take(4)));
+            return caption;
         }
 
         /// <summary>
@@ -171,6 +180,10 @@ namespace ModuleSensor.Tests
             Out("clear.before", Ui(() => list.Items.Count));
             Ui(() => F<ToolStripMenuItem>(main, "toolClearDataStripMenuItem1").PerformClick());
             Out("clear.after", Ui(() => list.Items.Count));
+            TakeMessages();
+            Ui(() => F<ToolStripMenuItem>(main, "aotoCheckDeviceToolStripMenuItem").PerformClick());
+            Thread.Sleep(500);
+            Out("detect.zero", Common.curRate + "," + TakeMessages());
             Key(Keys.F2);
         }
 
@@ -283,6 +296,7 @@ namespace ModuleSensor.Tests
             Thread.Sleep(1500);
             string grid = SingleRead(view);
             Out("preset.modbus", string.Join(",", new[] { 5, 8, 11 }.Select(c => Cell(view, grid, 5, c))));
+            RecordDuring("recordmodbus", () => SingleRead(view));
         }
 
         /// <summary>
@@ -345,6 +359,7 @@ namespace ModuleSensor.Tests
             Out("hs.stop", FramesPerSecond());
             ClickCommand(Common.highSpeedXML.commandArr, "回传100次/秒");
             Out("hs.fast", FramesPerSecond());
+            RecordDuring("recordhs", () => Thread.Sleep(500));
         }
 
         /// <summary>

@@ -72,6 +72,7 @@ namespace ModuleSensor.Tests
             Assert.Equal(Environment.GetEnvironmentVariable("MODULESENSOR_PORT") ?? "/dev/ttyUSB0", run["detect.port"]);
             Assert.Equal("9600", run["detect.baud"]);
             Assert.Equal("5", run["detect.rate"]);
+            Assert.Equal("0,请初始化传感器并设置回传速率！", run["detect.zero"]);
         }
 
         [Fact]
@@ -142,6 +143,14 @@ namespace ModuleSensor.Tests
             string[] lines = run["record.lines"].Split(';');
             Assert.Equal("时间\t原始数据\t温度\t湿度\t气压\t光照\t", lines[0]);
             Assert.Matches(@"^ \d\d:\d\d:\d\d\.\d{3}\tT:\d+,H:[\d.]+,P:[\d.]+,L:\d+\t\d+\.\d\t", lines[1]);
+            Assert.StartsWith("MODBUS_", run["recordmodbus.file"]);
+            lines = run["recordmodbus.lines"].Split(';');
+            Assert.StartsWith("设备\t时间\t原始数据\t设备地址(原始值)\t设备地址\t温度(原始值)\t温度\t", lines[0]);
+            Assert.Matches(@"^ 00\t \d\d:\d\d:\d\d\.\d{3}\t00 03 0e 00 00 .*\t00 00 \t0\t", lines[1]);
+            Assert.StartsWith("HighSpeed_", run["recordhs.file"]);
+            lines = run["recordhs.lines"].Split(';');
+            Assert.Equal("时间\t原始数据\tX轴\tY轴\tZ轴\t温度\t计数\t", lines[0]);
+            Assert.Matches(@"^ \d\d:\d\d:\d\d\.\d{3}\t00 03 0c( [0-9a-f]{2}){14}\t-?\d\.\d{3}\t", lines[1]);
         }
 
         [Fact]
