@@ -280,10 +280,10 @@ namespace ModuleSensor.Tests
             Out("write.box", Ui(() => F<Label>(box, "lblDeviceId").Text + "," + F<Label>(box, "lblReg").Text + "," + F<TextBox>(box, "txtVal").Text + "," + F<CheckBox>(box, "chkHex").Checked));
             Ui(() => { F<TextBox>(box, "txtVal").Text = "00 0f"; M(box, "btnWrite_Click", null, EventArgs.Empty); });
             Thread.Sleep(300);
-            Out("write.hex", Cell(view, SingleRead(view), 5, 8));
+            Out("write.hex", Cell(SingleRead(view), 5, 8));
             Ui(() => { F<CheckBox>(box, "chkHex").Checked = false; F<TextBox>(box, "txtVal").Text = "20"; M(box, "btnWrite_Click", null, EventArgs.Empty); });
             Thread.Sleep(300);
-            Out("write.dec", Cell(view, SingleRead(view), 5, 8));
+            Out("write.dec", Cell(SingleRead(view), 5, 8));
         }
 
         /// <summary>
@@ -295,7 +295,7 @@ namespace ModuleSensor.Tests
             ClickCommand(Common.modbusXML.commandArr, "恢复出厂");
             Thread.Sleep(1500);
             string grid = SingleRead(view);
-            Out("preset.modbus", string.Join(",", new[] { 5, 8, 11 }.Select(c => Cell(view, grid, 5, c))));
+            Out("preset.modbus", string.Join(",", new[] { 5, 8, 11 }.Select(c => Cell(grid, 5, c))));
             RecordDuring("recordmodbus", () => SingleRead(view));
         }
 
@@ -398,7 +398,7 @@ namespace ModuleSensor.Tests
             return Ui(() => string.Join(";", grid.Rows.Cast<DataGridViewRow>().Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Skip(1).Select(c => c.Value)))));
         }
 
-        static string Cell(object view, string grid, int row, int col)
+        static string Cell(string grid, int row, int col)
         {
             return grid.Split(';')[row].Split('|')[col - 1];
         }
