@@ -229,7 +229,7 @@ namespace ModuleSensor
                     }
                     else
                     {
-                        if (int.Parse(val) > 32767)
+                        if (Convert.ToInt32(val, 16) > 32767)
                             vt = Convert.ToInt32(val, 16).ToString();
                         else
                             vt = Convert.ToInt16(val, 16).ToString();

@@ -281,6 +281,10 @@ namespace ModuleSensor.Tests
             Ui(() => { F<TextBox>(box, "txtVal").Text = "00 0f"; M(box, "btnWrite_Click", null, EventArgs.Empty); });
             Thread.Sleep(300);
             Out("write.hex", Cell(SingleRead(view), 5, 8));
+            Ui(() => { F<CheckBox>(box, "chkHex").Checked = false; M(box, "chkHex_Click", null, EventArgs.Empty); });
+            string unticked = Ui(() => F<TextBox>(box, "txtVal").Text);
+            Ui(() => { F<CheckBox>(box, "chkHex").Checked = true; M(box, "chkHex_Click", null, EventArgs.Empty); });
+            Out("write.untick", unticked + "," + Ui(() => F<TextBox>(box, "txtVal").Text));
             Ui(() => { F<CheckBox>(box, "chkHex").Checked = false; F<TextBox>(box, "txtVal").Text = "20"; M(box, "btnWrite_Click", null, EventArgs.Empty); });
             Thread.Sleep(300);
             Out("write.dec", Cell(SingleRead(view), 5, 8));

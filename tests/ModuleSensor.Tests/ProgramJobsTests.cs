@@ -198,6 +198,7 @@ namespace ModuleSensor.Tests
         {
             Assert.Equal("01,05,00 00 ,True", run["write.box"]);
             Assert.Equal("1.5", run["write.hex"]);
+            Assert.Equal("15,00 0f", run["write.untick"]);
             Assert.Equal("2.0", run["write.dec"]);
         }
 
