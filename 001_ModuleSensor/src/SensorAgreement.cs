@@ -136,7 +136,7 @@ namespace SensorAgreement
 
         private static byte[] addCrc(byte[] data)
         {
-            ushort crc = crc16(new List<byte>(data), 0, data.Length);
+            ushort crc = crc16(data, 0, data.Length);
             byte[] frame = new byte[data.Length + 2];
             data.CopyTo(frame, 0);
             frame[data.Length] = (byte)crc;
@@ -147,7 +147,7 @@ namespace SensorAgreement
         /// <summary>
         /// CRC16（Modbus）
         /// </summary>
-        private static ushort crc16(List<byte> data, int start, int count)
+        private static ushort crc16(IList<byte> data, int start, int count)
         {
             ushort crc = 0xffff;
             for (int i = start; i < start + count; i++)
