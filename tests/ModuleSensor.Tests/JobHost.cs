@@ -276,16 +276,18 @@ namespace ModuleSensor.Tests
         {
             object view = F(F(main, "frmRedReadWrite"), "uMoreDeviceView1");
             object box = F(view, "uRegTextBox1");
+            TextBox val = F<TextBox>(box, "txtVal");
+            CheckBox hex = F<CheckBox>(box, "chkHex");
             Ui(() => M(view, "CellClick", null, new DataGridViewCellEventArgs(8, 5)));
-            Out("write.box", Ui(() => F<Label>(box, "lblDeviceId").Text + "," + F<Label>(box, "lblReg").Text + "," + F<TextBox>(box, "txtVal").Text + "," + F<CheckBox>(box, "chkHex").Checked));
-            Ui(() => { F<TextBox>(box, "txtVal").Text = "00 0f"; M(box, "btnWrite_Click", null, EventArgs.Empty); });
+            Out("write.box", Ui(() => F<Label>(box, "lblDeviceId").Text + "," + F<Label>(box, "lblReg").Text + "," + val.Text + "," + hex.Checked));
+            Ui(() => { val.Text = "00 0f"; M(box, "btnWrite_Click", null, EventArgs.Empty); });
             Thread.Sleep(300);
             Out("write.hex", Cell(SingleRead(view), 5, 8));
-            Ui(() => { F<CheckBox>(box, "chkHex").Checked = false; M(box, "chkHex_Click", null, EventArgs.Empty); });
-            string unticked = Ui(() => F<TextBox>(box, "txtVal").Text);
-            Ui(() => { F<CheckBox>(box, "chkHex").Checked = true; M(box, "chkHex_Click", null, EventArgs.Empty); });
-            Out("write.untick", unticked + "," + Ui(() => F<TextBox>(box, "txtVal").Text));
-            Ui(() => { F<CheckBox>(box, "chkHex").Checked = false; F<TextBox>(box, "txtVal").Text = "20"; M(box, "btnWrite_Click", null, EventArgs.Empty); });
+            Ui(() => { hex.Checked = false; M(box, "chkHex_Click", null, EventArgs.Empty); });
+            string unticked = Ui(() => val.Text);
+            Ui(() => { hex.Checked = true; M(box, "chkHex_Click", null, EventArgs.Empty); });
+            Out("write.untick", unticked + "," + Ui(() => val.Text));
+            Ui(() => { hex.Checked = false; val.Text = "20"; M(box, "btnWrite_Click", null, EventArgs.Empty); });
             Thread.Sleep(300);
             Out("write.dec", Cell(SingleRead(view), 5, 8));
         }
