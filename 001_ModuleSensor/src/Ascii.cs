@@ -162,6 +162,10 @@ namespace ModuleSensor
                 }
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.Load(strXmlPath);
+                // 去掉XML注释，下面逐个子节点按元素读取，注释会中断加载
+                XmlNodeList comments = xmlDoc.SelectNodes("//comment()");
+                for (int i = 0; i < comments.Count; i++)
+                    comments[i].ParentNode.RemoveChild(comments[i]);
                 // The file must have a regstore root element. Without one, root is null and the
                 // next line throws outside the try.
                 XmlNode root = xmlDoc.SelectSingleNode("regstore");
@@ -178,8 +182,8 @@ namespace ModuleSensor
                     // error stops the remaining sections, and items already added stay.
                     try
                     {
-                        // Every child of regstore must be an element. A comment node here fails
-                        // the cast and ends loading through the catch.
+                        // Every child of regstore must be an element. Comments were removed after
+                        // loading, so only elements are left here.
                         xe = (XmlElement)xn;
                         //上位机窗体结构
                         switch (xn.Name)
@@ -192,9 +196,10 @@ namespace ModuleSensor
                                     // xe[name] returns the first child with this name, so a
                                     // repeated tag reads the first one's text each time.
                                     strVal = xe[name].InnerText.Trim();
-                                    // TempXmlFile escapes the text, the XML parser removes one
-                                    // layer, and this chain removes the rest. So "a<b" in the file
-                                    // arrives here as "a<b".
+                                    // TempXmlFile escapes the text and the XML parser removes
+                                    // that layer; this chain then decodes entities written in the
+                                    // file itself. So "a<b" and "a&lt;b" in the file both arrive
+                                    // here as "a<b".
                                     strVal = strVal.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&amp;", "&").Replace("&apos;", "'").Replace("&quot;", "\"").Trim();
                                     // Empty values are skipped, so the defaults set in the
                                     // constructor remain.

@@ -303,16 +303,16 @@ namespace ModuleSensor
             {
                 case 1:
 
-                    Regex reg = new Regex(@"^s*[+-]?d*(.d*)?([dDeE]{1}[+-]?d*)?s*$");
-                    result = !reg.IsMatch(value.ToString());
+                    Regex reg = new Regex(@"^\s*[+-]?\d*(\.\d*)?([dDeE]{1}[+-]?\d*)?\s*$");
+                    result = reg.IsMatch(value.ToString());
                     break;
                 case 2:
-                    Regex reg2 = new Regex(@"^s*[+-]?d*s*$");
-                    result = !reg2.IsMatch(value.ToString());
+                    Regex reg2 = new Regex(@"^\s*[+-]?\d*\s*$");
+                    result = reg2.IsMatch(value.ToString());
                     break;
                 case 3:
-                    Regex reg3 = new Regex(@"^s*d*s*$");
-                    result = !reg3.IsMatch(value.ToString());
+                    Regex reg3 = new Regex(@"^\s*\d*\s*$");
+                    result = reg3.IsMatch(value.ToString());
                     break;
             }
 
@@ -363,9 +363,10 @@ namespace ModuleSensor
                         if (startindex > 0 && (endindex - startindex - 1) > 0)
                         {
                             string strValue = words[i].Substring(startindex + 1, endindex - startindex - 1);
-                            strValue = strValue.Replace("<", "&lt;")
+                            // "&"要最先替换，否则会把刚生成的"&lt;"、"&gt;"再转义一次
+                            strValue = strValue.Replace("&", "&amp;")
+                                .Replace("<", "&lt;")
                                 .Replace(">", "&gt;")
-                                .Replace("&", "&amp;")
                                 .Replace("'", "&apos;")
                                 .Replace("\"", "&quot;");
                             words[i] = words[i].Substring(0, startindex + 1) + strValue + words[i].Substring(endindex);

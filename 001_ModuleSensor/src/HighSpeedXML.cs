@@ -102,6 +102,10 @@ namespace ModuleSensor
 
                 XmlDocument doc = new XmlDocument();
                 doc.Load(strFile);
+                // 去掉XML注释，下面逐个子节点按元素读取，注释会中断加载
+                XmlNodeList comments = doc.SelectNodes("//comment()");
+                for (int i = 0; i < comments.Count; i++)
+                    comments[i].ParentNode.RemoveChild(comments[i]);
 
                 // When the root is not "regstore", node is null and the next line throws. That
                 // happens outside the per-section try, so the constructor throws.
@@ -118,8 +122,8 @@ namespace ModuleSensor
                 {
                     try
                     {
-                        // Every direct child of the root is cast to XmlElement. A comment node
-                        // throws here, and the catch then stops the whole loop.
+                        // Every direct child of the root is cast to XmlElement. Comments were
+                        // removed after loading, so only elements are left.
                         xe = (XmlElement)nodeRoot;
 
                         switch (nodeRoot.Name)
@@ -280,11 +284,11 @@ namespace ModuleSensor
                                         if (reg.addr >= 0)
                                         {
                                             // For the "按钮" control, wvalue becomes the default
-                                            // value. A hex wvalue must fit in Int16, and an empty
+                                            // value. A hex wvalue must fit in UInt16, and an empty
                                             // wvalue throws in double.Parse.
                                             if (reg.wcontrol == "按钮")
                                             {
-                                                reg.defvalue = reg.wvalue.ToLower().StartsWith("0x") ? System.Convert.ToInt16(reg.wvalue, 16) : double.Parse(reg.wvalue);
+                                                reg.defvalue = reg.wvalue.ToLower().StartsWith("0x") ? System.Convert.ToUInt16(reg.wvalue, 16) : double.Parse(reg.wvalue);
                                             }
                                             commandArr.Add(reg);
                                         }

@@ -51,6 +51,10 @@ namespace ModuleSensor
 
                 XmlDocument doc = new XmlDocument();
                 doc.Load(strFile);
+                // 去掉XML注释，下面逐个子节点按元素读取，注释会中断加载
+                XmlNodeList comments = doc.SelectNodes("//comment()");
+                for (int i = 0; i < comments.Count; i++)
+                    comments[i].ParentNode.RemoveChild(comments[i]);
 
                 // A missing "regstore" root throws outside the try, so the constructor throws.
                 XmlNode node = doc.SelectSingleNode("regstore");
@@ -65,8 +69,8 @@ namespace ModuleSensor
                 {
                     try
                     {
-                        // Any child of the root that is not an element throws here, and the load
-                        // stops at that point.
+                        // Comments were removed after loading, so every child of the root is an
+                        // element here.
                         xe = (XmlElement)nodeRoot;
                         switch (nodeRoot.Name)
                         {
@@ -187,8 +191,8 @@ namespace ModuleSensor
                                             if (reg.wcontrol=="按钮")
                                             {
                                                 // A "按钮" entry needs a numeric wvalue. Hex values
-                                                // must fit in Int16, and an empty wvalue throws.
-                                                reg.defvalue = reg.wvalue.ToLower().StartsWith("0x") ? System.Convert.ToInt16(reg.wvalue, 16) : double.Parse(reg.wvalue);
+                                                // must fit in UInt16, and an empty wvalue throws.
+                                                reg.defvalue = reg.wvalue.ToLower().StartsWith("0x") ? System.Convert.ToUInt16(reg.wvalue, 16) : double.Parse(reg.wvalue);
                                             }
                                             commandArr.Add(reg);
                                         }

@@ -55,34 +55,33 @@ namespace LanguageConversion
 
                     string key;
 
-                    // The loop assumes every child of the root and of each group is an element. A
-                    // comment or text node fails the cast, and the catch below drops the rest of
-                    // that group, or of the file at this level.
-                    foreach (XmlElement node in xmlDocument.DocumentElement.ChildNodes)
+                    // 只取元素子节点（SelectNodes("*")），注释、文本节点跳过，不影响其后的分组和条目
+                    foreach (XmlElement node in xmlDocument.DocumentElement.SelectNodes("*"))
                     {
                         try
                         {
-                            foreach (XmlElement node2 in node.ChildNodes)
+                            foreach (XmlElement node2 in node.SelectNodes("*"))
                             {
                                 try
                                 {
-                                    Console.WriteLine(node.Name + "_" + node2.InnerXml);
+                                    Console.WriteLine(node.Name + "_" + node2.InnerText);
                                     // Only text before the first "|" is the lookup key and
                                     // everything after it is the translation. A line with no "|"
                                     // or with "|" as its first character (pos 0) is skipped.
-                                    int pos = node2.InnerXml.IndexOf("|");
+                                    // InnerText解码实体（&amp;、&lt;等），键与控件文字一致
+                                    int pos = node2.InnerText.IndexOf("|");
                                     if (pos > 0)
                                     {
                                         // Key is group element name plus "_" plus source text,
                                         // both lower-cased and trimmed, so matching ignores case
                                         // and surrounding spaces. For example, in group "Main" the
                                         // entry " Open |打开" gives key "main_open" and value "打开".
-                                        key = node.Name.ToLower().Trim() + "_" + node2.InnerXml.Substring(0, pos).ToLower().Trim();
+                                        key = node.Name.ToLower().Trim() + "_" + node2.InnerText.Substring(0, pos).ToLower().Trim();
                                         // The first entry for a key wins and later duplicates are
                                         // ignored. The value is not trimmed, so spaces after "|"
                                         // are kept.
                                         if (!DataValKeyConn.ContainsKey(key))
-                                            DataValKeyConn.Add(key, node2.InnerXml.Substring(pos + 1));
+                                            DataValKeyConn.Add(key, node2.InnerText.Substring(pos + 1));
                                     }
                                 }
                                 catch (Exception ass)
