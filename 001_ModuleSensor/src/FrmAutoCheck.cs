@@ -131,8 +131,10 @@ namespace ModuleSensor
                                 //放入缓冲区
                                 dataHytelst.Add(by);
                                 // Bytes accumulate until a CR LF pair. The pair is removed before
-                                // the prefix test, and a line that does not match is discarded.
-                                if (dataHytelst.Count > 2)
+                                // the prefix test, and a line that does not match is discarded;
+                                // a bare CR LF before the reply line is an empty line and is
+                                // discarded too.
+                                if (dataHytelst.Count >= 2)
                                 {
                                     //找寻回车符结束
                                     if (dataHytelst[dataHytelst.Count - 2] == 13

@@ -338,7 +338,7 @@ namespace ModuleSensor
             {
                 int CurPortIndex = -1;
 
-                // A detected port that is not open yet is preferred; otherwise, with no port open,
+                // A detected (or last picked) port that is not open yet is preferred; otherwise, with no port open,
                 // the last port entry is chosen, skipping the trailing Close entry.
                 if (TempSerialPort != string.Empty && Common.CurOpenSerialPort != TempSerialPort)
                 {
@@ -415,6 +415,9 @@ namespace ModuleSensor
                     if (brist)
                     {
                         Common.CurOpenSerialPort = portName;
+                        // 用户从菜单选的串口成为首选串口，定时刷新时不再换回检测到的串口
+                        if (e != null)
+                            TempSerialPort = portName;
                         showMessage(Common.LanguageC.getResult("串口打开成功", "message"));
 
                     }
@@ -445,6 +448,12 @@ namespace ModuleSensor
             // Both worker loops test this flag and end; they are background threads and do not
             // keep the process alive.
             Common.bolExit = true; 
+            // 记录数据时关闭窗体：保存并关闭记录文件（标志3：不询问是否打开）
+            if (Common.bRecordFlag != 0)
+            {
+                Common.bRecordFlag = 3;
+                toolRecordDataStripMenuItem_Click(null, null);
+            }
         }
         
         private void FrmMain_Shown(object sender, EventArgs e)
@@ -567,10 +576,10 @@ namespace ModuleSensor
                             {
                                 shexrecv += bitem.ToString("x2") + " ";
                                 valueMsg.Add(bitem);
-                                // A frame is tested only once the buffer is longer than the end
-                                // marker, so a bare end marker with no payload never completes a
-                                // row.
-                                if (valueMsg.Count > Common.asciiXML.endsymbolArr.Count)
+                                // A frame is tested once the buffer holds the end marker; a bare
+                                // end marker (an empty line) gives an empty strRcv, which adds no
+                                // row and is cleared, so it is not joined to the next line.
+                                if (valueMsg.Count >= Common.asciiXML.endsymbolArr.Count)
                                 {
                                     iMatchCount = 0;
                                     Falg = false;
@@ -826,20 +835,19 @@ namespace ModuleSensor
 
                         // Timeout: once delay milliseconds have passed since the send, the next
                         // command is allowed and a search command's slot is marked 2 (no reply).
+                        // 高速模式的指令用highSpeedXML.RegArr，与接收线程标记的一致
                         if (preTime.AddMilliseconds(CurCommand.delay) < DateTime.Now)
                         {
                             Falg = true;
                             if (CurCommand.bolSearch)
                             {
-                                Common.modbusXML.RegArr[CurCommand.cIndex].statu = 2;
+                                (CurCommand.Mode == 2 ? Common.highSpeedXML.RegArr : Common.modbusXML.RegArr)[CurCommand.cIndex].statu = 2;
                             }
                         }
                         else
                         {
-                            // A slot marked 1 by the receive thread ends the wait early. This
-                            // reads modbusXML.RegArr even in high-speed mode, where the receiver
-                            // marks highSpeedXML.RegArr.
-                            if (Common.modbusXML.RegArr[CurCommand.cIndex].statu == 1)
+                            // A slot marked 1 by the receive thread ends the wait early.
+                            if ((CurCommand.Mode == 2 ? Common.highSpeedXML.RegArr : Common.modbusXML.RegArr)[CurCommand.cIndex].statu == 1)
                             {
                                 Falg = true;
                             }

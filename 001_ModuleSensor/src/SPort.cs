@@ -120,7 +120,8 @@ namespace ModuleSensor
                 if (temp > 0)
                 {
                     byte[] data1 = new byte[temp];
-                    com.Read(data1, 0, temp);
+                    // Read可能少于BytesToRead，只保留实际读到的字节
+                    Array.Resize(ref data1, com.Read(data1, 0, temp));
                     data = data1;
                     bol = true;
                 }

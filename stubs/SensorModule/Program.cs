@@ -1,7 +1,7 @@
 // 替身（stand-in）：传感器模块（设备本身，不是本项目的代码）。
 // 由socat在串口线另一端启动，标准输入为程序发来的字节，标准输出为模块发回的字节；日志写到标准错误。
 // 一条线上挂几个模块（地址0x00起连续，个数为第一个参数，默认3），按程序代码的期望应答：
-//   文本：AT+PRATE=? 回 +PRATE=<速率>；AT+PRATE=<n> 设置每秒回传行数（0为停止）；AT+RESET 复位
+//   文本：AT+PRATE=? 回 CR LF +PRATE=<速率> CR LF（AT应答常见的格式，前面先有一个空行）；AT+PRATE=<n> 设置每秒回传行数（0为停止）；AT+RESET 复位
 //         （静默约0.3秒，速率恢复默认）。速率大于0时按ASCII.XML的格式（名:值，逗号分隔，CR LF结尾）回传数据行。
 //   Modbus RTU：0x03读寄存器（寄存器0x00为模块地址），0x06写寄存器并原样应答；CRC错或地址不符不应答。
 //   寄存器0xff为高速回传速率：大于0时按HighSpeed.XML的列（X、Y、Z、温度各2字节，计数4字节）
@@ -104,7 +104,7 @@ namespace SensorModule
             if (DateTime.Now < silentUntil) return;
             if (line == "AT+PRATE=?")
             {
-                Send(System.Text.Encoding.ASCII.GetBytes("+PRATE=" + asciiRate + "\r\n"));
+                Send(System.Text.Encoding.ASCII.GetBytes("\r\n+PRATE=" + asciiRate + "\r\n"));
             }
             else if (line.StartsWith("AT+PRATE="))
             {
