@@ -76,7 +76,7 @@ namespace ModuleSensor
 
         /// <summary>
         /// Acts only with a port open in mode 1. It reports only the first checked device, and with
-        /// no devices listed it starts a search instead.
+        /// no devices listed it starts a search instead, unless one is already running.
         /// </summary>
         public void AutoReadData()
         {
@@ -97,8 +97,9 @@ namespace ModuleSensor
                     }
                 }
             }
-            else
+            else if (!Common.bolSearchDevice)
             {
+                // 搜索进行中列表为空时不再切换按钮，否则会停止正在进行的搜索
                 btnSearch_Click(null, null);
             }
         }

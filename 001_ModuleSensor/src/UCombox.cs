@@ -79,7 +79,8 @@ namespace ModuleSensor
             ushort uaddr = (ushort)Common.modbusXML.commandArr[cIndex].addr;
             for (int i = 0; i < deviceArr.Length; i++)
             {
-                if (Common.SAgreement.getRead(Convert.ToByte(deviceArr[i], 16), uaddr, (ushort)1, ref cmdByte) == SensorAgreement.Agreement.CALLCORRECT)
+                // size按字节计，每个寄存器2字节：4、8字节的值读2、4个寄存器
+                if (Common.SAgreement.getRead(Convert.ToByte(deviceArr[i], 16), uaddr, (Common.modbusXML.commandArr[cIndex].size + 1) / 2, ref cmdByte) == SensorAgreement.Agreement.CALLCORRECT)
                 {
                     // Here RegArr is indexed by register address. Its statu is reset to 0 before
                     // queuing and then polled up to 200 times, and 1 means a reply arrived.
@@ -219,9 +220,10 @@ namespace ModuleSensor
                 {
                     // wfun gets the index with backslashes doubled, and its result is parsed as a
                     // double and truncated to a 16-bit register value.
-                    if (Common.JavaExe.bCallFunc(dvalue.ToString().Replace("\\", "\\\\"), Common.modbusXML.commandArr[cIndex].wfun, out result))
+                    // 转换结果不是数字时按转换失败处理
+                    if (Common.JavaExe.bCallFunc(dvalue.ToString().Replace("\\", "\\\\"), Common.modbusXML.commandArr[cIndex].wfun, out result) && double.TryParse(result, out dvalue))
                     {
-                        writevalue = (short)double.Parse(result);
+                        writevalue = (short)dvalue;
                     }
                     else
                     {

@@ -104,10 +104,10 @@ namespace ModuleSensor
                         lBytes.Insert(0, 0x00);
                     }
                     datas = lBytes.ToArray();
-                    // Hex text is high byte first, so modes 1 and 2 reverse its bytes. {0x12, 0xAB}
-                    // becomes {0xAB, 0x12}, which ToInt16 reads low byte first as 0x12AB. Decimal
-                    // bytes from BitConverter are already low byte first.
-                    if (chkHex.Checked && (Common.curMode == 1 || Common.curMode==2))
+                    // Hex text is high byte first, so its bytes are reversed in every mode. {0x12,
+                    // 0xAB} becomes {0xAB, 0x12}, which ToInt16 reads low byte first as 0x12AB.
+                    // Decimal bytes from BitConverter are already low byte first.
+                    if (chkHex.Checked)
                     {
                         List<byte> lBytes2 = new List<byte>();
                         for (int i = lBytes.Count - 1; i >= 0; i--)
@@ -161,7 +161,8 @@ namespace ModuleSensor
             this.Enabled = false;
 
             byte[] datas;
-            if (CheckWriteValue(out datas))
+            // 空值时CheckWriteValue返回true而datas为null，不写入
+            if (CheckWriteValue(out datas) && datas != null)
             {
                 byte[] bytedatas;
                 // Only a zero result from getWrite resets the register status and queues a

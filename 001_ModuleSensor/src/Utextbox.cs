@@ -102,8 +102,9 @@ namespace ModuleSensor
             for (int i = 0; i < this.deviceArr.Length; i++)
             {
                 // Device addresses are hex strings, so "1A" is device 26. A string that isn't hex
-                // throws.
-                if (Common.SAgreement.getRead(System.Convert.ToByte(this.deviceArr[i], 16), num, 1, ref array) == 0)
+                // throws. size is in bytes and a register holds 2, so a 4- or 8-byte value is read
+                // as 2 or 4 registers.
+                if (Common.SAgreement.getRead(System.Convert.ToByte(this.deviceArr[i], 16), num, (Common.modbusXML.commandArr[this.cIndex].size + 1) / 2, ref array) == 0)
                 {
                     // Cleared before the request is queued so that the wait below reacts only to
                     // this reply. Only a statu of 1 counts as success.
@@ -199,6 +200,8 @@ namespace ModuleSensor
                                 if (!Common.JavaExe.bCallFunc(num2.ToString().Replace("\\", "\\\\"), Common.modbusXML.commandArr[this.cIndex].rfun, out str))
                                 {
                                     str = "";
+                                    // 转换函数失败：状态显示失败
+                                    flag = false;
                                 }
                             }
                             else
@@ -207,8 +210,8 @@ namespace ModuleSensor
                             }
                             this.txtValue.Text = str;
                             this.txtValue.ForeColor = System.Drawing.Color.Blue;
-                            this.lblStatu.Text = "成功";
-                            this.lblStatu.ForeColor = System.Drawing.Color.Blue;
+                            this.lblStatu.Text = flag ? "成功" : "失败";
+                            this.lblStatu.ForeColor = flag ? System.Drawing.Color.Blue : System.Drawing.Color.Red;
                         }
                         else
                         {
@@ -238,18 +241,25 @@ namespace ModuleSensor
             {
                 this.Enabled = false;
                 byte[] array;
-                // double.Parse throws if the text isn't a number.
-                double num = (Common.modbusXML.commandArr[this.cIndex].wcontrol != "文本框") ? ((double)Common.modbusXML.commandArr[this.cIndex].defvalue) : double.Parse(this.txtValue.Text.Trim());
+                double num = (double)Common.modbusXML.commandArr[this.cIndex].defvalue;
+                // 文本框的值不是数字时提示，行恢复可用
+                if (Common.modbusXML.commandArr[this.cIndex].wcontrol == "文本框" && !double.TryParse(this.txtValue.Text.Trim(), out num))
+                {
+                    MessageBox.Show("请输入数值！");
+                    this.Enabled = true;
+                    return;
+                }
                 string str;
                 short writeValue = 0;
                 // When wfun is set, the box text itself is converted, and defvalue is not used.
                 if (Common.modbusXML.commandArr[this.cIndex].wfun != string.Empty)
                 {
-                    if (Common.JavaExe.bCallFunc(this.txtValue.Text.Trim().Replace("\\", "\\\\"), Common.modbusXML.commandArr[this.cIndex].wfun, out str))
+                    // 转换结果不是数字时按转换失败处理
+                    if (Common.JavaExe.bCallFunc(this.txtValue.Text.Trim().Replace("\\", "\\\\"), Common.modbusXML.commandArr[this.cIndex].wfun, out str) && double.TryParse(str, out num))
                     {
                         // The cast truncates toward zero, so 12.7 becomes 12. Only values from
                         // -32768 to 32767 fit one register.
-                        writeValue = (short)double.Parse(str);
+                        writeValue = (short)num;
                     }
                     else
                     {

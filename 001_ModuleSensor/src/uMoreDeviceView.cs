@@ -1034,9 +1034,18 @@ namespace ModuleSensor
                 int iCount = sendBuf.Length / 2;
                 sendD = new byte[iCount];
                 int j = 0;
-                for (int i = 0; i < sendBuf.Length; i = i + 2)
+                try
                 {
-                    sendD[j++] = Convert.ToByte(sendBuf.Substring(i, 2), 16);
+                    for (int i = 0; i < sendBuf.Length; i = i + 2)
+                    {
+                        sendD[j++] = Convert.ToByte(sendBuf.Substring(i, 2), 16);
+                    }
+                }
+                catch (Exception)
+                {
+                    // 粘贴进来的非16进制字符：提示，文本保持不变
+                    Common.bShowDialogResult("指令格式错误！", 0);
+                    return;
                 }
                 strSendT = System.Text.Encoding.Default.GetString(sendD);
             }
