@@ -257,17 +257,25 @@ namespace ModuleSensor
             {
                 str = str.Replace(" ", "").Trim();
                 // When switching back to text, an odd digit count is padded with a leading zero:
-                // "ABC" becomes "0ABC", which is bytes 0x0A 0xBC. Invalid digits throw here, since
-                // this handler has no catch.
+                // "ABC" becomes "0ABC", which is bytes 0x0A 0xBC. Invalid digits show a message
+                // and leave the text as it is.
                 if (str.Length % 2 != 0)
                     str = "0" + str;
                 int r = str.Length / 2;
                 bytes = new byte[r];
                 int j = 0;
-                for (int i = 0; i < str.Length; i += 2)
+                try
                 {
-                    bytes[j] = Convert.ToByte(str.Substring(i, 2), 16);
-                    j++;
+                    for (int i = 0; i < str.Length; i += 2)
+                    {
+                        bytes[j] = Convert.ToByte(str.Substring(i, 2), 16);
+                        j++;
+                    }
+                }
+                catch (Exception)
+                {
+                    Common.bShowDialogResult("指令格式错误！", 0);
+                    return;
                 }
                 res = Encoding.Default.GetString(bytes);
             }

@@ -381,12 +381,19 @@ namespace ModuleSensor
                 int len = sendstr.Length / 2;
                 data = new byte[len];
                 int j = 0;
-                for (int i = 0; i < sendstr.Length; i += 2)
+                try
                 {
-                    // Hex text typed by hand that holds non-hex characters throws here. This
-                    // handler has no catch.
-                    data[j] = Convert.ToByte(sendstr.Substring(i, 2), 16);
-                    j++;
+                    for (int i = 0; i < sendstr.Length; i += 2)
+                    {
+                        data[j] = Convert.ToByte(sendstr.Substring(i, 2), 16);
+                        j++;
+                    }
+                }
+                catch (Exception)
+                {
+                    // 粘贴进来的非16进制字符：提示，文本保持不变
+                    Common.bShowDialogResult("指令格式错误！", 0);
+                    return;
                 }
 
                 result = Encoding.Default.GetString(data);
@@ -496,17 +503,15 @@ namespace ModuleSensor
                                         // are never split into values. Each pass reads
                                         // columnArr[iNum].size bytes, then the jump below skips
                                         // past them. With sizes 2 and 4, values come from bytes
-                                        // 3-4 and 5-8.
-                                        for (int j = 3; j <= data.Length; j++)
+                                        // 3-4 and 5-8. A column is read only when all its bytes
+                                        // lie inside the frame, so a shorter frame (one that holds
+                                        // only the three header bytes, or a write's echo) gives
+                                        // fewer values instead of reading past its end.
+                                        for (int j = 3; j + Common.highSpeedXML.columnArr[iNum].size <= data.Length; j++)
                                         {
                                             sHex = ""; strValue = "";
                                             for (int b = 0; b < Common.highSpeedXML.columnArr[iNum].size; b++)
                                             {
-                                                // Nothing here checks that j + b stays inside data,
-                                                // so a frame shorter than 3 plus the sum of the
-                                                // column sizes throws. The surrounding catch only
-                                                // resets the busy flag, and the frames already
-                                                // dequeued in this pass are lost.
                                                 sHex += data[j + b].ToString("x2") + " ";
                                                 strValue += data[j + b] + " ";
                                             }
@@ -534,8 +539,7 @@ namespace ModuleSensor
                                             }
                                             iNum++;
                                             // Extra bytes past the last configured column are
-                                            // ignored. A frame that ends early yields fewer values
-                                            // than there are columns.
+                                            // ignored.
                                             if (iNum >= Common.highSpeedXML.columnArr.Count)
                                             {
                                                 break;
@@ -600,18 +604,19 @@ namespace ModuleSensor
             try
             {
                 List<string[]> TempRecord = (List<string[]>)data;
-                int startId = 0;
-                int count = TempRecord.Count;
-                // Only the newest 10 records of the backlog are drawn. For example, with 25
-                // pending records, indexes 15 to 24 are inserted and the rest are thrown away by
-                // the Clear below.
-                if (count > 10)
-                {
-                    startId = count - 10;
-                }
 
                 this.Invoke(new MethodInvoker(() =>
                 {
+                    // 在界面线程里取记录数：界面线程同时往TempRecord里追加，Clear前取的数才包括全部记录
+                    int startId = 0;
+                    int count = TempRecord.Count;
+                    // Only the newest 10 records of the backlog are drawn. For example, with 25
+                    // pending records, indexes 15 to 24 are inserted and the rest are thrown away by
+                    // the Clear below.
+                    if (count > 10)
+                    {
+                        startId = count - 10;
+                    }
                     listViewData.BeginUpdate();
                     for (int i = startId; i < count; i++)
                     {
