@@ -84,6 +84,28 @@ namespace uDataGridView
         public void RemoveCol(int colIndex)
         {
             dGView.Columns.RemoveAt(colIndex);
+
+            // 合併header跟著調整：刪除該欄的名稱Label，之後的欄位前移一格，沒有欄位的群組整個移除
+            for (int i = MergeList.Count - 1; i >= 0; i--)
+            {
+                if (MergeList[i].bolLoadOK && colIndex >= MergeList[i].StartColIndex && colIndex <= MergeList[i].EndColndex)
+                {
+                    MergeList[i].spanLabel[2 + colIndex - MergeList[i].StartColIndex].Dispose();
+                    MergeList[i].spanLabel.RemoveAt(2 + colIndex - MergeList[i].StartColIndex);
+                }
+                if (MergeList[i].StartColIndex > colIndex)
+                    MergeList[i].StartColIndex--;
+                if (MergeList[i].EndColndex >= colIndex)
+                    MergeList[i].EndColndex--;
+                if (MergeList[i].EndColndex < MergeList[i].StartColIndex)
+                {
+                    for (int j = 0; j < MergeList[i].spanLabel.Count; j++)
+                    {
+                        MergeList[i].spanLabel[j].Dispose();
+                    }
+                    MergeList.RemoveAt(i);
+                }
+            }
         }
 
         /// <summary>
@@ -101,6 +123,7 @@ namespace uDataGridView
                 for (int j = 0; j < MergeList[i].spanLabel.Count; j++)
                 {
                     this.Controls.Remove(MergeList[i].spanLabel[j]);
+                    MergeList[i].spanLabel[j].Dispose();
                 }
             }
 
@@ -133,9 +156,9 @@ namespace uDataGridView
         public void AddRow(int RowCount)
         {
             dGView.Rows.Add(RowCount);
-            // The loop indexes rows from 0, so it colours even-numbered rows by position counted
-            // from the top of the grid, not the rows just added.
-            for (int i = 0; i < RowCount; i++)
+            // Only the rows just added are coloured: even-numbered rows by position counted from
+            // the top of the grid, as AddRow() does.
+            for (int i = dGView.Rows.Count - RowCount; i < dGView.Rows.Count; i++)
             {
                 if ((i + 1) % 2 == 0)
                 {
@@ -417,14 +440,14 @@ namespace uDataGridView
             CellValue = new CellValueInFo();
             if (dGView.CurrentCell != null && dGView.CurrentCell.RowIndex >= 0 && dGView.CurrentCell.ColumnIndex >= 0)
             {
+                CellValue.rowIndex = dGView.CurrentCell.RowIndex;
+                CellValue.colIndex = dGView.CurrentCell.ColumnIndex;
                 if (dGView.CurrentCell.Value != null)
                 {
-                    CellValue.rowIndex = dGView.CurrentCell.RowIndex;
-                    CellValue.colIndex = dGView.CurrentCell.ColumnIndex;
                     CellValue.sValue = dGView.CurrentCell.Value.ToString();
                 }
                 // This returns true for any valid current cell, even when its value is null. In
-                // that case the struct keeps its default fields (row 0, column 0, null text).
+                // that case the text stays null; row and column are the current cell's.
                 return true;
             }
             return false;
