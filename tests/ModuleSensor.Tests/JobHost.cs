@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -37,7 +38,7 @@ namespace ModuleSensor.Tests
             watcher.IsBackground = true;
             watcher.Start();
             foreach (Action job in new Action[] { Start, Ascii, AsciiCommands, Typed, Record, Clear, Baud, SerialPort,
-                                                  Modbus, ModbusWrite, ModbusPreset, ParmsDialog, Toolbox, HighSpeed, Language })
+                                                  Modbus, ModbusWrite, ModbusPreset, ParmsDialog, Toolbox, HighSpeed, Language, Close })
             {
                 try
                 {
@@ -48,7 +49,6 @@ namespace ModuleSensor.Tests
                     Out(job.Method.Name + ".error", e.GetType().Name + " " + e.Message);
                 }
             }
-            Ui(() => main.Close());
             Out("done", "1");
             Console.Out.Flush();
             Environment.Exit(0);
@@ -223,6 +223,18 @@ namespace ModuleSensor.Tests
             Ui(() => PortMenu().DropDownItems[port].PerformClick());
             Out("reopen.open", Common.CurOpenSerialPort);
             Out("reopen.status", Ui(() => Status()));
+            // a second line appears; picked from the menu, it stays open over the timer's ticks
+            string other = port + "1";
+            using (Process line = Process.Start("socat", "pty,raw,echo=0,link=" + other + " pty,raw,echo=0"))
+            {
+                Wait(() => Ui(() => PortMenu().DropDownItems.ContainsKey(other)), 5000);
+                Ui(() => PortMenu().DropDownItems[other].PerformClick());
+                Thread.Sleep(2500);
+                Out("pick.open", Common.CurOpenSerialPort);
+                Ui(() => PortMenu().DropDownItems[port].PerformClick());
+                line.Kill();
+                File.Delete(other);
+            }
         }
 
         /// <summary>
@@ -230,8 +242,10 @@ namespace ModuleSensor.Tests
         /// </summary>
         static void Modbus()
         {
-            Ui(() => F<ToolStripMenuItem>(main, "modbusToolStripMenuItem").PerformClick());
             object list = F(main, "uCheckDeviceList1");
+            Ui(() => F<ToolStripMenuItem>(main, "modbusToolStripMenuItem").PerformClick());
+            // asked to read while its search runs and nothing is listed yet: the search goes on
+            Ui(() => M(list, "AutoReadData"));
             Panel devices = F<Panel>(list, "panel2");
             object view = F(F(main, "frmRedReadWrite"), "uMoreDeviceView1");
             Wait(() => !Common.bolSearchDevice && Ui(() => devices.Controls.Count) > 0, 20000);
@@ -290,6 +304,8 @@ namespace ModuleSensor.Tests
             Ui(() => { hex.Checked = false; val.Text = "20"; M(box, "btnWrite_Click", null, EventArgs.Empty); });
             Thread.Sleep(300);
             Out("write.dec", Cell(SingleRead(view), 5, 8));
+            Ui(() => { val.Text = ""; M(box, "btnWrite_Click", null, EventArgs.Empty); });
+            Out("write.empty", Ui(() => ((Control)box).Enabled));
         }
 
         /// <summary>
@@ -324,6 +340,15 @@ namespace ModuleSensor.Tests
             Thread.Sleep(300);
             Ui(() => { F<TextBox>(offset, "txtValue").Text = ""; M(offset, "lblRead_Click", null, EventArgs.Empty); });
             Out("dialog.number", Ui(() => F<TextBox>(offset, "txtValue").Text + "," + F<Label>(offset, "lblStatu").Text));
+            // as a 4-byte command it reads two registers: 温度补偿 15 and 工作模式 1 give 15 * 65536 + 1
+            RegInfo command = Common.modbusXML.commandArr.First(c => c.name == "温度补偿");
+            command.size = 4;
+            Ui(() => M(offset, "lblRead_Click", null, EventArgs.Empty));
+            command.size = 2;
+            Out("dialog.wide", Ui(() => F<TextBox>(offset, "txtValue").Text));
+            TakeMessages();
+            Ui(() => { F<TextBox>(offset, "txtValue").Text = "abc"; M(offset, "lblwrite_Click", null, EventArgs.Empty); });
+            Out("dialog.nan", Ui(() => offset.Enabled) + "," + TakeMessages());
             Ui(() => dialog.Close());
         }
 
@@ -363,6 +388,19 @@ namespace ModuleSensor.Tests
             Out("hs.custom", FramesPerSecond());
             ClickCommand(Common.highSpeedXML.commandArr, "停止回传");
             Out("hs.stop", FramesPerSecond());
+            Ui(() => M(hs, "ClearData"));
+            // a write's echo ends inside a column, a bare header where the first column would begin
+            Common.highSpeedXML.records.Enqueue(new byte[] { 0x00, 0x06, 0x00, 0xff, 0x00, 0x00, 0xb8, 0x2b });
+            Common.highSpeedXML.records.Enqueue(new byte[] { 0x00, 0x03, 0x00 });
+            Wait(() => Ui(() => list.Items.Count) > 1, 3000);
+            Out("hs.short", Ui(() => string.Join(";", list.Items.Cast<ListViewItem>().Take(2).Select(i => i.SubItems[2].Text))));
+            Out("hs.search", SearchReplies());
+            TextBox txt = F<TextBox>(hs, "txtSend");
+            CheckBox hex = F<CheckBox>(hs, "chkSendHex");
+            Ui(() => { txt.Text = ""; hex.Checked = true; txt.Text = "zz"; });
+            TakeMessages();
+            Ui(() => hex.Checked = false);
+            Out("hs.badhex", Ui(() => txt.Text) + "," + TakeMessages());
             ClickCommand(Common.highSpeedXML.commandArr, "回传100次/秒");
             Out("hs.fast", FramesPerSecond());
             RecordDuring("recordhs", () => Thread.Sleep(500));
@@ -376,6 +414,39 @@ namespace ModuleSensor.Tests
             LanguageConversion.LConversion english = new LanguageConversion.LConversion(Common.TempXmlFile(Common.strAppPath + "\\xml\\language.xml"), 1);
             Ui(() => english.EnumControlConvertLanguage(main, "message"));
             Out("language.menu", Ui(() => string.Join(",", F<MenuStrip>(main, "menuStrip1").Items.Cast<ToolStripItem>().Select(i => i.Text))));
+        }
+
+        /// <summary>
+        /// 23: closing the window while recording keeps what was recorded
+        /// </summary>
+        static void Close()
+        {
+            Ui(() => F<ToolStripMenuItem>(main, "toolRecordDataStripMenuItem").PerformClick());
+            Thread.Sleep(500);
+            Ui(() => main.Close());
+            string text = File.ReadAllText(Common.strlogFile.Replace('\\', '/'));
+            Out("close.record", text.Split('\n').Length > 2 && text.EndsWith("\r\n"));
+        }
+
+        /// <summary>
+        /// A search read that module 0 answers ends its wait at once; one to a silent address is marked 2
+        /// (no reply) in the HighSpeed slots when its time is up. Gives that mark and whether both took
+        /// well under the first read's timeout.
+        /// </summary>
+        static string SearchReplies()
+        {
+            byte[] answered = null, silent = null;
+            Common.SAgreement.getRead(0x00, 0, 1, ref answered);
+            Common.SAgreement.getRead(0x50, 0, 1, ref silent);
+            Common.modbusXML.RegArr[0x00].statu = 0;
+            Common.highSpeedXML.RegArr[0x50].statu = 0;
+            Common.bolSearchDevice = true;
+            DateTime start = DateTime.Now;
+            Common.DownCommandList.Enqueue(new DownCommand(2) { cIndex = 0x00, bolSearch = true, delay = 3000, data = answered });
+            Common.DownCommandList.Enqueue(new DownCommand(2) { cIndex = 0x50, bolSearch = true, delay = 100, data = silent });
+            Wait(() => Common.highSpeedXML.RegArr[0x50].statu != 0, 5000);
+            Common.bolSearchDevice = false;
+            return Common.highSpeedXML.RegArr[0x50].statu + "," + ((DateTime.Now - start).TotalMilliseconds < 2000);
         }
 
         static int FramesPerSecond()

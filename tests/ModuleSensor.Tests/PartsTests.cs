@@ -85,6 +85,47 @@ namespace ModuleSensor.Tests
         }
 
         [Fact]
+        public void CommentsInTheXmlFilesAreSkipped()
+        {
+            string shipped = Common.strAppPath;
+            string dir = Path.Combine(Path.GetTempPath(), "ModuleSensorXml");
+            Directory.CreateDirectory(Path.Combine(dir, "xml"));
+            foreach (string name in new[] { "ASCII.XML", "Modbus.XML", "HighSpeed.XML" })
+            {
+                string text = File.ReadAllText(Path.Combine(shipped, "xml", name));
+                foreach (string tag in new[] { "<regstore>", "<modular>", "<FixedInstruction>", "<command>", "<wothercmd>", "<showreg>" })
+                {
+                    text = text.Replace(tag + "\n", tag + "\n<!-- 注释 -->\n");
+                }
+                File.WriteAllText(Path.Combine(dir, "xml", name), text);
+            }
+            try
+            {
+                Common.strAppPath = dir;
+                AsciiXML ascii = new AsciiXML();
+                ModbusXML modbus = new ModbusXML();
+                HighSpeedXML highSpeed = new HighSpeedXML();
+                Assert.Equal("", ascii.strErr + modbus.strErr + highSpeed.strErr);
+                Assert.Equal(new[] { 4, 6, 1, 900, 4, 7, 2, 5, 4, 1 }, new[] { ascii.columnArr.Count, ascii.commandArr.Count, ascii.commandArr[4].wothercmdArr.Count, ascii.mainformsize.Width,
+                    modbus.commandArr.Count, modbus.readRegArr.Count, modbus.commandArr[3].wothercmdArr.Count,
+                    highSpeed.columnArr.Count, highSpeed.commandArr.Count, highSpeed.commandArr[3].wothercmdArr.Count });
+            }
+            finally
+            {
+                Common.strAppPath = shipped;
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void NumberCheckMatchesNumbersOfEachType()
+        {
+            Assert.Equal(new[] { true, true, false, true, false, true, false },
+                new[] { Common.bolFitData("-12.5", 1), Common.bolFitData("1e3", 1), Common.bolFitData("abc", 1),
+                        Common.bolFitData(" -3 ", 2), Common.bolFitData("1.5", 2), Common.bolFitData("7", 3), Common.bolFitData("-7", 3) });
+        }
+
+        [Fact]
         public void HotkeyNamesMapToKeyCodes()
         {
             Assert.Equal(new[] { 112, 123, 27, 13, 38, 65, 0 }, new[] { "F1", "f12", "ESC", "Enter", "上", "a", "XYZ" }.Select(Common.getHotKeyValue));
@@ -108,6 +149,18 @@ namespace ModuleSensor.Tests
             Assert.Equal("没有的", lc.getResult("没有的"));
             Assert.Equal("串口打开成功", lc.getResult("串口打开成功", "other"));
             Assert.Equal("串口打开成功", English(0).getResult("串口打开成功"));
+        }
+
+        [Fact]
+        public void SpecialCharactersAndCommentsInTheFile()
+        {
+            Common.strAppPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<language>\n<!-- 注释 -->\n<message>\n<!-- 注释 -->\n"
+                + "<item>a<b|A&B</item>\n<item>温度>0|T>0</item>\n</message>\n</language>\n");
+            LConversion lc = new LConversion(Common.TempXmlFile(file), 1);
+            File.Delete(file);
+            Assert.Equal("A&B|T>0", lc.getResult("a<b") + "|" + lc.getResult("温度>0"));
         }
 
         [Fact]
@@ -189,6 +242,9 @@ namespace ModuleSensor.Tests
             Assert.Equal(0, clicked);
             click.Invoke(view, new object[] { grid, new DataGridViewCellEventArgs(0, 1) });
             Assert.Equal("False", view.CellValue(1, 0));
+            view.RemoveCol(3);
+            view.MergeHeader();
+            Assert.Equal(before + 3 + 3, view.Controls.Count);
             view.ClearAll();
             Assert.Equal(before, view.Controls.Count);
         }

@@ -89,6 +89,7 @@ namespace ModuleSensor.Tests
             Assert.Matches(@"^\+PRATE=\d+$", run["sport.read"]);
             Assert.Equal(port, run["reopen.open"]);
             Assert.EndsWith("串口打开成功", run["reopen.status"]);
+            Assert.Equal(port + "1", run["pick.open"]);
         }
 
         [Fact]
@@ -132,6 +133,7 @@ namespace ModuleSensor.Tests
             Assert.Equal("True,False", run["typed.keys"]);
             Assert.Equal("AT", run["typed.text"]);
             Assert.Equal("指令格式错误！|请输入指令！", run["typed.messages"]);
+            Assert.Equal("zz,指令格式错误！", run["hs.badhex"]);
         }
 
         [Fact]
@@ -151,6 +153,7 @@ namespace ModuleSensor.Tests
             lines = run["recordhs.lines"].Split(';');
             Assert.Equal("时间\t原始数据\tX轴\tY轴\tZ轴\t温度\t计数\t", lines[0]);
             Assert.Matches(@"^ \d\d:\d\d:\d\d\.\d{3}\t00 03 0c( [0-9a-f]{2}){14}\t-?\d\.\d{3}\t", lines[1]);
+            Assert.Equal("True", run["close.record"]);
         }
 
         [Fact]
@@ -200,6 +203,7 @@ namespace ModuleSensor.Tests
             Assert.Equal("1.5", run["write.hex"]);
             Assert.Equal("15,00 0f", run["write.untick"]);
             Assert.Equal("2.0", run["write.dec"]);
+            Assert.Equal("True", run["write.empty"]);
         }
 
         [Fact]
@@ -214,6 +218,8 @@ namespace ModuleSensor.Tests
             Assert.Equal("Utextbox,Utextbox,UCombox,Utextbox", run["dialog.rows"]);
             Assert.Equal("Modbus,成功", run["dialog.option"]);
             Assert.Equal("1.5,成功", run["dialog.number"]);
+            Assert.Equal("98304.1", run["dialog.wide"]);
+            Assert.Equal("True,请输入数值！", run["dialog.nan"]);
         }
 
         [Fact]
@@ -241,6 +247,8 @@ namespace ModuleSensor.Tests
             Assert.Matches(@"^-?\d\.\d{3}$", run["hs.tile"]);
             Assert.Equal("True,X轴加速度，单位g", run["hs.tip"]);
             Assert.Equal("00,ff", run["hs.box"]);
+            Assert.Equal("00 03 00;00 06 00 ff 00 00 b8 2b", run["hs.short"]);
+            Assert.Equal("2,True", run["hs.search"]);
             int custom = int.Parse(run["hs.custom"]);
             Assert.InRange(custom, 5, 15);
         }
