@@ -6,5 +6,5 @@ dotnet build ModuleSensor.sln -nologo -v q || exit 1
 . stubs/line.sh
 line_start || exit 1
 trap line_stop EXIT
-cd 001_ModuleSensor/bin/Debug/net48
+cd ModuleSensor/bin/Debug/net48
 PATH="$STUBS_DIR:$PATH" MONO_IOMAP=all LD_PRELOAD="$MODEMLINES_SO" mono ModuleSensor.exe "$@"
