@@ -94,8 +94,9 @@ namespace ModuleSensor
             this.txtValue.ForeColor = System.Drawing.Color.Black;
             this.lblStatu.Text = "...";
             this.lblStatu.ForeColor = System.Drawing.Color.Black;
-            byte[] array = default(byte[]);
-            ushort num = (ushort)Common.modbusXML.commandArr[this.cIndex].addr;
+            byte[] cmdByte = null;
+            byte[] databyte;
+            ushort uaddr = (ushort)Common.modbusXML.commandArr[this.cIndex].addr;
             // Each device overwrites the value box and status, so with several devices they show
             // the last one's result. A device whose request can't be built is skipped and leaves
             // the status unchanged.
@@ -104,114 +105,114 @@ namespace ModuleSensor
                 // Device addresses are hex strings, so "1A" is device 26. A string that isn't hex
                 // throws. size is in bytes and a register holds 2, so a 4- or 8-byte value is read
                 // as 2 or 4 registers.
-                if (Common.SAgreement.getRead(System.Convert.ToByte(this.deviceArr[i], 16), num, (Common.modbusXML.commandArr[this.cIndex].size + 1) / 2, ref array) == 0)
+                if (Common.SAgreement.getRead(System.Convert.ToByte(this.deviceArr[i], 16), uaddr, (Common.modbusXML.commandArr[this.cIndex].size + 1) / 2, ref cmdByte) == 0)
                 {
                     // Cleared before the request is queued so that the wait below reacts only to
                     // this reply. Only a statu of 1 counts as success.
-                    Common.modbusXML.RegArr[(int)num].statu = 0;
+                    Common.modbusXML.RegArr[uaddr].statu = 0;
                     DownCommand downCommand = new DownCommand(1);
-                    downCommand.cIndex = num;
+                    downCommand.cIndex = uaddr;
                     downCommand.iType = 1;
                     downCommand.bolSearch = true;
                     downCommand.delay = 200;
-                    downCommand.data = array;
+                    downCommand.data = cmdByte;
                     Common.DownCommandList.Enqueue(downCommand);
                     // Waits for at most 200 DelayTimes(1) calls. If statu is still 0 after that,
                     // the read is reported as failed.
                     for (int j = 0; j < 200; j++)
                     {
-                        if (Common.modbusXML.RegArr[(int)num].statu != 0)
+                        if (Common.modbusXML.RegArr[uaddr].statu != 0)
                         {
                             break;
                         }
                         Common.DelayTimes(1);
                     }
-                    if (Common.modbusXML.RegArr[(int)num].statu == 1)
+                    if (Common.modbusXML.RegArr[uaddr].statu == 1)
                     {
-                        double num2 = 0.0;
-                        bool flag = false;
-                        int num3 = 0;
+                        double dvalue = 0.0;
+                        bool readOk = false;
+                        int k = 0;
                         // In a read reply, byte 2 is the byte count and the data starts at byte 3.
                         // The body always ends in break, so only the first value of size bytes is
                         // decoded.
-                        while (num3 < (int)Common.modbusXML.RegArr[(int)num].resultData[2])
+                        while (k < Common.modbusXML.RegArr[uaddr].resultData[2])
                         {
-                            flag = false;
+                            readOk = false;
                             if (Common.modbusXML.commandArr[this.cIndex].size == 8)
                             {
-                                if (Common.modbusXML.RegArr[(int)num].resultData.Length >= 3 + num3 + 8)
+                                if (Common.modbusXML.RegArr[uaddr].resultData.Length >= 3 + k + 8)
                                 {
                                     // Modbus sends register data high byte first, but BitConverter
                                     // reads the low byte first on Windows, so the bytes are copied
                                     // in reverse. For example, 0x01 0x02 decodes to 258.
-                                    array = new byte[]
+                                    databyte = new byte[]
 					{
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3 + 7],
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3 + 6],
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3 + 5],
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3 + 4],
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3 + 3],
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3 + 2],
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3 + 1],
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3]
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k + 7],
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k + 6],
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k + 5],
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k + 4],
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k + 3],
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k + 2],
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k + 1],
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k]
 					};
-                                    num2 = (double)System.BitConverter.ToInt64(array, 0);
-                                    flag = true;
+                                    dvalue = System.BitConverter.ToInt64(databyte, 0);
+                                    readOk = true;
                                 }
-                                num3 += 7;
+                                k += 7;
                             }
                             else if (Common.modbusXML.commandArr[this.cIndex].size == 4)
                             {
-                                if (Common.modbusXML.RegArr[(int)num].resultData.Length >= 3 + num3 + 4)
+                                if (Common.modbusXML.RegArr[uaddr].resultData.Length >= 3 + k + 4)
                                 {
-                                    array = new byte[]
+                                    databyte = new byte[]
 					{
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3 + 3],
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3 + 2],
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3 + 1],
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3]
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k + 3],
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k + 2],
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k + 1],
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k]
 					};
-                                    num2 = (double)System.BitConverter.ToInt32(array, 0);
-                                    flag = true;
+                                    dvalue = System.BitConverter.ToInt32(databyte, 0);
+                                    readOk = true;
                                 }
-                                num3 += 3;
+                                k += 3;
                             }
                             else
                             {
-                                if (Common.modbusXML.RegArr[(int)num].resultData.Length >= 3 + num3 + 2)
+                                if (Common.modbusXML.RegArr[uaddr].resultData.Length >= 3 + k + 2)
                                 {
-                                    array = new byte[]
+                                    databyte = new byte[]
 					{
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3 + 1],
-						Common.modbusXML.RegArr[(int)num].resultData[3 + num3]
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k + 1],
+						Common.modbusXML.RegArr[uaddr].resultData[3 + k]
 					};
-                                    num2 = (double)System.BitConverter.ToInt16(array, 0);
-                                    flag = true;
+                                    dvalue = System.BitConverter.ToInt16(databyte, 0);
+                                    readOk = true;
                                 }
-                                num3++;
+                                k++;
                             }
                             break;
                         }
-                        if (flag)
+                        if (readOk)
                         {
                             string str;
                             if (Common.modbusXML.commandArr[this.cIndex].rfun != string.Empty)
                             {
-                                if (!Common.JavaExe.bCallFunc(num2.ToString().Replace("\\", "\\\\"), Common.modbusXML.commandArr[this.cIndex].rfun, out str))
+                                if (!Common.JavaExe.bCallFunc(dvalue.ToString().Replace("\\", "\\\\"), Common.modbusXML.commandArr[this.cIndex].rfun, out str))
                                 {
                                     str = "";
                                     // 转换函数失败：状态显示失败
-                                    flag = false;
+                                    readOk = false;
                                 }
                             }
                             else
                             {
-                                str = num2.ToString();
+                                str = dvalue.ToString();
                             }
                             this.txtValue.Text = str;
                             this.txtValue.ForeColor = System.Drawing.Color.Blue;
-                            this.lblStatu.Text = flag ? "成功" : "失败";
-                            this.lblStatu.ForeColor = flag ? System.Drawing.Color.Blue : System.Drawing.Color.Red;
+                            this.lblStatu.Text = readOk ? "成功" : "失败";
+                            this.lblStatu.ForeColor = readOk ? System.Drawing.Color.Blue : System.Drawing.Color.Red;
                         }
                         else
                         {
@@ -240,10 +241,10 @@ namespace ModuleSensor
             else
             {
                 this.Enabled = false;
-                byte[] array;
-                double num = (double)Common.modbusXML.commandArr[this.cIndex].defvalue;
+                byte[] cmdByte;
+                double dvalue = Common.modbusXML.commandArr[this.cIndex].defvalue;
                 // 文本框的值不是数字时提示，行恢复可用
-                if (Common.modbusXML.commandArr[this.cIndex].wcontrol == "文本框" && !double.TryParse(this.txtValue.Text.Trim(), out num))
+                if (Common.modbusXML.commandArr[this.cIndex].wcontrol == "文本框" && !double.TryParse(this.txtValue.Text.Trim(), out dvalue))
                 {
                     MessageBox.Show("请输入数值！");
                     this.Enabled = true;
@@ -255,11 +256,11 @@ namespace ModuleSensor
                 if (Common.modbusXML.commandArr[this.cIndex].wfun != string.Empty)
                 {
                     // 转换结果不是数字时按转换失败处理
-                    if (Common.JavaExe.bCallFunc(this.txtValue.Text.Trim().Replace("\\", "\\\\"), Common.modbusXML.commandArr[this.cIndex].wfun, out str) && double.TryParse(str, out num))
+                    if (Common.JavaExe.bCallFunc(this.txtValue.Text.Trim().Replace("\\", "\\\\"), Common.modbusXML.commandArr[this.cIndex].wfun, out str) && double.TryParse(str, out dvalue))
                     {
                         // The cast truncates toward zero, so 12.7 becomes 12. Only values from
                         // -32768 to 32767 fit one register.
-                        writeValue = (short)num;
+                        writeValue = (short)dvalue;
                     }
                     else
                     {
@@ -270,12 +271,12 @@ namespace ModuleSensor
                 }
                 else
                 {
-                    writeValue = (short)num;
+                    writeValue = (short)dvalue;
                 }
                 ushort addr = (ushort)Common.modbusXML.commandArr[this.cIndex].addr;
                 for (int i = 0; i < this.deviceArr.Length; i++)
                 {
-                    if (Common.SAgreement.getWrite(System.Convert.ToByte(this.deviceArr[i], 16), addr, writeValue, out array) == 0)
+                    if (Common.SAgreement.getWrite(System.Convert.ToByte(this.deviceArr[i], 16), addr, writeValue, out cmdByte) == 0)
                     {
                         DownCommand downCommand = new DownCommand(1);
                         downCommand.cIndex = this.cIndex;
@@ -283,7 +284,7 @@ namespace ModuleSensor
                         downCommand.bolSearch = false;
                         downCommand.delay = 50;
                         downCommand.cmdtype = 1;
-                        downCommand.data = array;
+                        downCommand.data = cmdByte;
                         // Unlike a read, a write is not followed by a wait on statu.
                         Common.DownCommandList.Enqueue(downCommand);
                         // Follow-up writes go to the same device and are queued after the main
@@ -292,7 +293,7 @@ namespace ModuleSensor
                         for (int j = 0; j < Common.modbusXML.commandArr[this.cIndex].wothercmdArr.Count; j++)
                         {
                             short value = (short)Common.modbusXML.commandArr[this.cIndex].wothercmdArr[j].value;
-                            if (Common.SAgreement.getWrite(System.Convert.ToByte(this.deviceArr[i], 16), (ushort)Common.modbusXML.commandArr[this.cIndex].wothercmdArr[j].addr, value, out array) == 0)
+                            if (Common.SAgreement.getWrite(System.Convert.ToByte(this.deviceArr[i], 16), (ushort)Common.modbusXML.commandArr[this.cIndex].wothercmdArr[j].addr, value, out cmdByte) == 0)
                             {
                                 downCommand = new DownCommand(1);
                                 downCommand.cIndex = this.cIndex;
@@ -300,7 +301,7 @@ namespace ModuleSensor
                                 downCommand.cmdtype = 1;
                                 downCommand.bolSearch = false;
                                 downCommand.delay = 50;
-                                downCommand.data = array;
+                                downCommand.data = cmdByte;
                                 Common.DownCommandList.Enqueue(downCommand);
                             }
                         }
