@@ -290,7 +290,7 @@ namespace ModuleSensor
                 // Backspace must always pass. Otherwise hex mode would block deleting, because
                 // only hex digits and spaces are let through. Lowercase letters pass as well,
                 // because the check compares the uppercased key.
-                if (e.KeyChar == (char)8)
+                if (e.KeyChar == (char)Keys.Back)
                     return;
                 if (!"0123456789ABCDEF ".Contains(e.KeyChar.ToString().ToUpper()))
                     e.Handled = true;

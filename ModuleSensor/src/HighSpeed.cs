@@ -245,7 +245,7 @@ namespace ModuleSensor
             ushort addr = (ushort)Common.highSpeedXML.commandArr[cmdIndex].addr;
             if (Common.highSpeedXML.DeviceId >= 0)
             {
-                if (Common.SAgreement.getWrite(Common.highSpeedXML.DeviceId, addr, pValue, out data) == 0)
+                if (Common.SAgreement.getWrite(Common.highSpeedXML.DeviceId, addr, pValue, out data) == SensorAgreement.Agreement.CALLCORRECT)
                 {
                     // The main write is queued first, followed by the extra writes in list order.
                     // Each write goes out with a 50 ms delay.
@@ -264,7 +264,7 @@ namespace ModuleSensor
                         addr = (ushort)Common.highSpeedXML.commandArr[cmdIndex].wothercmdArr[i].addr;
                         // If one extra write fails to build, only that one is skipped, and no
                         // message is shown.
-                        if (Common.SAgreement.getWrite(Common.highSpeedXML.DeviceId, addr, value2, out data) == 0)
+                        if (Common.SAgreement.getWrite(Common.highSpeedXML.DeviceId, addr, value2, out data) == SensorAgreement.Agreement.CALLCORRECT)
                         {
                             cmd = new DownCommand(2);
                             cmd.cIndex = cmdIndex;
@@ -410,7 +410,7 @@ namespace ModuleSensor
             if (chkSendHex.Checked)
             {
                 // Backspace (8) is always let through.
-                if (e.KeyChar == 8)
+                if (e.KeyChar == (char)Keys.Back)
                 {
                     return;
                 }

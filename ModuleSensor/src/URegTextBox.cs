@@ -45,7 +45,7 @@ namespace ModuleSensor
         {
             // Backspace (char 8) always passes. Otherwise only hex digits in either case and a
             // minus sign get through, in either mode. Pasted text is not filtered here.
-            if (!(e.KeyChar == (char)8))
+            if (!(e.KeyChar == (char)Keys.Back))
             {
                 if (!"0123456789abcdef-".Contains(e.KeyChar.ToString().ToLower()))
                 {
@@ -86,7 +86,7 @@ namespace ModuleSensor
                     else
                     {
                         byte[] bytes;
-                        if (int.Parse(val) > 32767)
+                        if (int.Parse(val) > short.MaxValue)
                             bytes = BitConverter.GetBytes(int.Parse(val));
                         else
                             bytes = BitConverter.GetBytes(short.Parse(val));
@@ -168,7 +168,7 @@ namespace ModuleSensor
                 // Only a zero result from getWrite resets the register status and queues a
                 // command.
                 if (Common.SAgreement.getWrite(Convert.ToByte(lblDeviceId.Text, 16), Convert.ToUInt16(lblReg.Text, 16),
-                    BitConverter.ToInt16(datas, 0), out bytedatas) == 0)
+                    BitConverter.ToInt16(datas, 0), out bytedatas) == SensorAgreement.Agreement.CALLCORRECT)
                 {
                     if (Common.curMode == 1)
                     {
@@ -230,7 +230,7 @@ namespace ModuleSensor
                     }
                     else
                     {
-                        if (Convert.ToInt32(val, 16) > 32767)
+                        if (Convert.ToInt32(val, 16) > short.MaxValue)
                             vt = Convert.ToInt32(val, 16).ToString();
                         else
                             vt = Convert.ToInt16(val, 16).ToString();

@@ -105,7 +105,7 @@ namespace ModuleSensor
                 // Device addresses are hex strings, so "1A" is device 26. A string that isn't hex
                 // throws. size is in bytes and a register holds 2, so a 4- or 8-byte value is read
                 // as 2 or 4 registers.
-                if (Common.SAgreement.getRead(System.Convert.ToByte(this.deviceArr[i], 16), uaddr, (Common.modbusXML.commandArr[this.cIndex].size + 1) / 2, ref cmdByte) == 0)
+                if (Common.SAgreement.getRead(System.Convert.ToByte(this.deviceArr[i], 16), uaddr, (Common.modbusXML.commandArr[this.cIndex].size + 1) / 2, ref cmdByte) == SensorAgreement.Agreement.CALLCORRECT)
                 {
                     // Cleared before the request is queued so that the wait below reacts only to
                     // this reply. Only a statu of 1 counts as success.
@@ -276,7 +276,7 @@ namespace ModuleSensor
                 ushort addr = (ushort)Common.modbusXML.commandArr[this.cIndex].addr;
                 for (int i = 0; i < this.deviceArr.Length; i++)
                 {
-                    if (Common.SAgreement.getWrite(System.Convert.ToByte(this.deviceArr[i], 16), addr, writeValue, out cmdByte) == 0)
+                    if (Common.SAgreement.getWrite(System.Convert.ToByte(this.deviceArr[i], 16), addr, writeValue, out cmdByte) == SensorAgreement.Agreement.CALLCORRECT)
                     {
                         DownCommand downCommand = new DownCommand(1);
                         downCommand.cIndex = this.cIndex;
@@ -293,7 +293,7 @@ namespace ModuleSensor
                         for (int j = 0; j < Common.modbusXML.commandArr[this.cIndex].wothercmdArr.Count; j++)
                         {
                             short value = (short)Common.modbusXML.commandArr[this.cIndex].wothercmdArr[j].value;
-                            if (Common.SAgreement.getWrite(System.Convert.ToByte(this.deviceArr[i], 16), (ushort)Common.modbusXML.commandArr[this.cIndex].wothercmdArr[j].addr, value, out cmdByte) == 0)
+                            if (Common.SAgreement.getWrite(System.Convert.ToByte(this.deviceArr[i], 16), (ushort)Common.modbusXML.commandArr[this.cIndex].wothercmdArr[j].addr, value, out cmdByte) == SensorAgreement.Agreement.CALLCORRECT)
                             {
                                 downCommand = new DownCommand(1);
                                 downCommand.cIndex = this.cIndex;

@@ -225,7 +225,7 @@ namespace ModuleSensor
             {
                 // Device ids are stored as hex text. For example, "1A" becomes address 26.
                 byte dAddr = Convert.ToByte(DeviceList[i], 16);
-                if (Common.SAgreement.getWrite(dAddr, regAddr, sDefV, out data) == 0)
+                if (Common.SAgreement.getWrite(dAddr, regAddr, sDefV, out data) == SensorAgreement.Agreement.CALLCORRECT)
                 {
                     DownCommand cmd = new DownCommand(cMode);
                     cmd.cIndex = cIndex;
@@ -239,7 +239,7 @@ namespace ModuleSensor
                     for (int j = 0; j < Common.modbusXML.commandArr[cIndex].wothercmdArr.Count; j++)
                     {
                         short dv = (short)(Common.modbusXML.commandArr[cIndex].wothercmdArr[j].value);
-                        if (Common.SAgreement.getWrite(dAddr, (ushort)(Common.modbusXML.commandArr[cIndex].wothercmdArr[j].addr), dv, out data) == 0)
+                        if (Common.SAgreement.getWrite(dAddr, (ushort)(Common.modbusXML.commandArr[cIndex].wothercmdArr[j].addr), dv, out data) == SensorAgreement.Agreement.CALLCORRECT)
                         {
                             cmd = new DownCommand(cMode);
                             cmd.cIndex = cIndex;
@@ -642,7 +642,7 @@ namespace ModuleSensor
                         {
                             break;
                         }
-                        if (Common.SAgreement.getRead(Convert.ToByte(DeviceList[j], 16), startAddr, count, ref data) == 0)
+                        if (Common.SAgreement.getRead(Convert.ToByte(DeviceList[j], 16), startAddr, count, ref data) == SensorAgreement.Agreement.CALLCORRECT)
                         {                           
                             try
                             {
