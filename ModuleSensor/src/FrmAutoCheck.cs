@@ -82,12 +82,12 @@ namespace ModuleSensor
         /// </summary>
         private void checkDataThread(object parms)
         {
-            string[] songs = parms.ToString().Split('|');
+            string[] parmArr = parms.ToString().Split('|');
             //创建一个串口对象
             SPort sPort = new SPort();
             string str;
-            string PortName = songs[1];
-            int index = int.Parse(songs[0]);
+            string PortName = parmArr[1];
+            int index = int.Parse(parmArr[0]);
             int iBaudrate = 0;
             // If the port cannot be opened, the thread goes straight to the count-down below.
             if (sPort.bOpenSerialPort(PortName, Ratelst[iBaudrate],out str))
@@ -96,8 +96,8 @@ namespace ModuleSensor
                 bool bolwcommand = true;
                 //召唤数据包命令
                 byte[] byteArr = Encoding.Default.GetBytes("AT+PRATE=?\r\n");
-                byte[] ReadHyteArray;
-                List<byte> dataHytelst=new List<byte>();
+                byte[] ReadByteArray;
+                List<byte> dataBytelst=new List<byte>();
                 string strdatebyte = "";
                 // search is decremented each time the rates wrap and the loop stops below 0. That
                 // gives four full passes, or 12 attempts per port.
@@ -107,7 +107,7 @@ namespace ModuleSensor
                     // Iterations alternate between a write step and a read step at the same rate.
                     if (bolwcommand)
                     {
-                        dataHytelst.Clear();
+                        dataBytelst.Clear();
                         bolwcommand = false;
                         //清除缓存
                         sPort.DiscardInBuffer();
@@ -122,29 +122,29 @@ namespace ModuleSensor
                     else
                     {
                         //读取数据
-                        if (sPort.bolReadData(out ReadHyteArray))
+                        if (sPort.bolReadData(out ReadByteArray))
                         {
                             strdatebyte = "";
-                            foreach (byte by in ReadHyteArray)
+                            foreach (byte by in ReadByteArray)
                             {
                                 strdatebyte += by.ToString("x2") + " ";
                                 //放入缓冲区
-                                dataHytelst.Add(by);
+                                dataBytelst.Add(by);
                                 // Bytes accumulate until a CR LF pair. The pair is removed before
                                 // the prefix test, and a line that does not match is discarded;
                                 // a bare CR LF before the reply line is an empty line and is
                                 // discarded too.
-                                if (dataHytelst.Count >= 2)
+                                if (dataBytelst.Count >= 2)
                                 {
                                     //找寻回车符结束
-                                    if (dataHytelst[dataHytelst.Count - 2] == 13
-                                        && dataHytelst[dataHytelst.Count - 1] == 10)
+                                    if (dataBytelst[dataBytelst.Count - 2] == 13
+                                        && dataBytelst[dataBytelst.Count - 1] == 10)
                                     {
-                                        string str1 = Common.byteToSTR(dataHytelst.ToArray(), 0, dataHytelst.Count - 2);
-                                        if (str1.StartsWith("+PRATE="))
+                                        string strLine = Common.byteToSTR(dataBytelst.ToArray(), 0, dataBytelst.Count - 2);
+                                        if (strLine.StartsWith("+PRATE="))
                                         {
                                             //已配置的波特率
-                                            Common.curRate = int.Parse(str1.Substring(str1.IndexOf("=") + 1).Trim());
+                                            Common.curRate = int.Parse(strLine.Substring(strLine.IndexOf("=") + 1).Trim());
                                             //当前波特率
                                             Common.curBaud = Ratelst[iBaudrate];
 
@@ -154,7 +154,7 @@ namespace ModuleSensor
                                             bolLoop = false;
                                             break;
                                         }
-                                        dataHytelst.Clear();
+                                        dataBytelst.Clear();
                                     }
                                 }
                                 //匹配到波特率退出

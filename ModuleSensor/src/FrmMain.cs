@@ -101,14 +101,14 @@ namespace ModuleSensor
             {
                 for (int i = 0; i < Common.asciiXML.commandArr.Count; i++)
                 {
-                    int tt = e.KeyValue;
+                    int keyValue = e.KeyValue;
                     // Numpad digits (96 to 105) are mapped to the top-row digit codes (48 to 57),
                     // so a hotkey for "1" fires from either key.
-                    if (tt >= 96 && tt <= 105)
+                    if (keyValue >= 96 && keyValue <= 105)
                     {
-                        tt -= 48;
+                        keyValue -= 48;
                     }
-                    if (Common.asciiXML.commandArr[i].hotkey == tt)
+                    if (Common.asciiXML.commandArr[i].hotkey == keyValue)
                     {
                         // A hotkey value of 0 means no hotkey; only the first matching command
                         // runs.
@@ -124,12 +124,12 @@ namespace ModuleSensor
             {
                 for (int i = 0; i < Common.modbusXML.commandArr.Count; i++)
                 {
-                    int tt = e.KeyValue;
-                    if (tt >= 96 && tt <= 105)
+                    int keyValue = e.KeyValue;
+                    if (keyValue >= 96 && keyValue <= 105)
                     {
-                        tt -= 48;
+                        keyValue -= 48;
                     }
-                    if (Common.modbusXML.commandArr[i].hotkey == tt)
+                    if (Common.modbusXML.commandArr[i].hotkey == keyValue)
                     {
                         if (Common.modbusXML.commandArr[i].hotkey > 0)
                         {
@@ -241,8 +241,7 @@ namespace ModuleSensor
             // and "A" both give 65, matching Keys.A.
             if (strKey.Length == 1 && iKey == 0)
             {
-                byte[] vv = Encoding.Default.GetBytes(strKey.ToUpper());
-                iKey = (int)vv[0];
+                iKey = Encoding.Default.GetBytes(strKey.ToUpper())[0];
             }
             return iKey;
         }
@@ -264,12 +263,12 @@ namespace ModuleSensor
             }
             else
             {
-                byte[] bb;
-                byte curInputDevId = 0xff; 
-                Common.SAgreement.getWrite(Common.highSpeedXML.DeviceId, curInputDevId, (short)iprate, out bb); 
+                byte[] cmdByte;
+                byte rateRegAddr = 0xff; 
+                Common.SAgreement.getWrite(Common.highSpeedXML.DeviceId, rateRegAddr, (short)iprate, out cmdByte); 
                 for (int i = 0; i < 2; i++)
                 {
-                    Common.sPort.iWrite(bb);
+                    Common.sPort.iWrite(cmdByte);
                     Thread.Sleep(50);
                 }
             }
@@ -411,8 +410,8 @@ namespace ModuleSensor
                 if (isChecked)
                 {
                     string msg;
-                    bool brist = Common.sPort.bOpenSerialPort(portName, iBaud, out msg);
-                    if (brist)
+                    bool bolOpen = Common.sPort.bOpenSerialPort(portName, iBaud, out msg);
+                    if (bolOpen)
                     {
                         Common.CurOpenSerialPort = portName;
                         // 用户从菜单选的串口成为首选串口，定时刷新时不再换回检测到的串口
@@ -534,7 +533,7 @@ namespace ModuleSensor
             List<byte[]> import = new List<byte[]>();
             List<byte> valueMsg = new List<byte>();
 
-            bool Falg = false;
+            bool bolAnyMatch = false;
             string strRcv = "";
             string[] sCellValue;
             int iMatchCount = 0;
@@ -582,7 +581,7 @@ namespace ModuleSensor
                                 if (valueMsg.Count >= Common.asciiXML.endsymbolArr.Count)
                                 {
                                     iMatchCount = 0;
-                                    Falg = false;
+                                    bolAnyMatch = false;
                                     for (int i = 0; i < Common.asciiXML.endsymbolArr.Count; i++)
                                     {
                                         // The last endsymbolArr.Count bytes are compared with the
@@ -592,12 +591,12 @@ namespace ModuleSensor
                                         if (valueMsg[valueMsg.Count - Common.asciiXML.endsymbolArr.Count + i] == Common.asciiXML.endsymbolArr[i])
                                         {
                                             iMatchCount++;
-                                            Falg = true;
+                                            bolAnyMatch = true;
                                         }
                                     }
-                                    // iMatchCount must equal the marker length; Falg alone only
+                                    // iMatchCount must equal the marker length; bolAnyMatch alone only
                                     // shows that at least one byte matched.
-                                    if ((iMatchCount == Common.asciiXML.endsymbolArr.Count) && Falg)
+                                    if ((iMatchCount == Common.asciiXML.endsymbolArr.Count) && bolAnyMatch)
                                     { 
                                         strRcv = Common.byteToSTR(valueMsg.ToArray(), 0, valueMsg.Count - Common.asciiXML.endsymbolArr.Count);
                                         valueMsg.Clear();
@@ -724,10 +723,10 @@ namespace ModuleSensor
         void DownCommand()
         {
 
-            bool Falg = true;
+            bool bolSendNext = true;
             DateTime preTime = DateTime.Now;
             string msg = "";
-            bool bolA = false;
+            bool bolCrLf = false;
             while (!Common.bolExit )
             {
                 if (Common.CurOpenSerialPort == string.Empty)
@@ -742,13 +741,13 @@ namespace ModuleSensor
                 }
                 try
                 {
-                    if (Falg)
+                    if (bolSendNext)
                     {
                         if (Common.DownCommandList.Count > 0)
                         { 
                            
                             // In polling mode the next command is sent only after the previous one
-                            // is answered or times out; Falg is false while such a reply is
+                            // is answered or times out; bolSendNext is false while such a reply is
                             // awaited.
                             if (Common.DownCommandList.TryDequeue(out CurCommand))
                             {  if (CurCommand.Mode == Common.curMode)
@@ -762,15 +761,15 @@ namespace ModuleSensor
                                     preTime = DateTime.Now;
                                     if (CurCommand.Mode == 0)
                                     {
-                                        bolA = false;
+                                        bolCrLf = false;
                                         if (CurCommand.data.Length > 1)
                                         {
                                             // A trailing CR LF is stripped only for display, so
                                             // the status bar shows the command without line
                                             // breaks.
-                                            bolA = CurCommand.data[CurCommand.data.Length - 2] == 13 && CurCommand.data[CurCommand.data.Length - 1] == 10;
+                                            bolCrLf = CurCommand.data[CurCommand.data.Length - 2] == 13 && CurCommand.data[CurCommand.data.Length - 1] == 10;
                                         }
-                                        msg = Common.byteToSTR(CurCommand.data, 0, CurCommand.data.Length - (bolA ? 2 : 0));
+                                        msg = Common.byteToSTR(CurCommand.data, 0, CurCommand.data.Length - (bolCrLf ? 2 : 0));
                                         if (CurCommand.iType == 0)
                                         {
                                             msg = Common.LanguageC.getResult("写入", "message") +Common.LanguageC.getResult("：", "message") + msg;
@@ -813,9 +812,9 @@ namespace ModuleSensor
                                         }
 
                                         // Only register and high-speed commands wait for a reply;
-                                        // text commands leave Falg true and the next one is sent
+                                        // text commands leave bolSendNext true and the next one is sent
                                         // straight away.
-                                        Falg = false;
+                                        bolSendNext = false;
                                     }
                                     
                                     if (msg!=string.Empty)
@@ -838,7 +837,7 @@ namespace ModuleSensor
                         // 高速模式的指令用highSpeedXML.RegArr，与接收线程标记的一致
                         if (preTime.AddMilliseconds(CurCommand.delay) < DateTime.Now)
                         {
-                            Falg = true;
+                            bolSendNext = true;
                             if (CurCommand.bolSearch)
                             {
                                 (CurCommand.Mode == 2 ? Common.highSpeedXML.RegArr : Common.modbusXML.RegArr)[CurCommand.cIndex].statu = 2;
@@ -849,7 +848,7 @@ namespace ModuleSensor
                             // A slot marked 1 by the receive thread ends the wait early.
                             if ((CurCommand.Mode == 2 ? Common.highSpeedXML.RegArr : Common.modbusXML.RegArr)[CurCommand.cIndex].statu == 1)
                             {
-                                Falg = true;
+                                bolSendNext = true;
                             }
                         }
                     }
@@ -859,7 +858,7 @@ namespace ModuleSensor
                 {
                     // Any exception makes the loop wait for a reply again; if CurCommand is null
                     // the timeout check throws again, so the loop stays in this state.
-                    Falg = false;
+                    bolSendNext = false;
                 }
 
                 DownCommandTh.Join(1);

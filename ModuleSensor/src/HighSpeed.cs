@@ -339,9 +339,9 @@ namespace ModuleSensor
                 cmd.data = lstValue.ToArray();
                 Common.DownCommandList.Enqueue(cmd);
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                MessageBox.Show(Common.LanguageC.getResult("指令下发失败", "message") + Common.LanguageC.getResult("：", "message") + e1.Message);
+                MessageBox.Show(Common.LanguageC.getResult("指令下发失败", "message") + Common.LanguageC.getResult("：", "message") + ex.Message);
             }
             this.Enabled = true;
         }
@@ -676,25 +676,25 @@ namespace ModuleSensor
             if (Common.highSpeedXML.commandArr.Count > 0 && Common.highSpeedXML.commandArr[0].cmdlabel != null)
             {
                 //获取固定指令页的控件宽度
-                int conwd = tabFixedCmd.Width;
+                int tabpanelWidth = tabFixedCmd.Width;
                 //组件间间隙
-                int stx = 5;
-                int sty = 5;
+                int curBtnLocationX = 5;
+                int curBtnLocationY = 5;
                 for (int i = 0; i < Common.highSpeedXML.commandArr.Count; i++)
                 {
-                    Common.highSpeedXML.commandArr[i].cmdlabel.Location = new Point(stx, sty);
-                    stx += btnSize.Width + 5;
+                    Common.highSpeedXML.commandArr[i].cmdlabel.Location = new Point(curBtnLocationX, curBtnLocationY);
+                    curBtnLocationX += btnSize.Width + 5;
                     // When the next button would pass the tab's width, the row wraps. No wrap
-                    // happens after the last button, so sty ends on the last row used.
-                    if ((stx + btnSize.Width > conwd) && (i != Common.highSpeedXML.commandArr.Count - 1))
+                    // happens after the last button, so curBtnLocationY ends on the last row used.
+                    if ((curBtnLocationX + btnSize.Width > tabpanelWidth) && (i != Common.highSpeedXML.commandArr.Count - 1))
                     {
-                        sty += btnSize.Height + 5;
-                        stx = 5;
+                        curBtnLocationY += btnSize.Height + 5;
+                        curBtnLocationX = 5;
                     }
                 }
                 // The command area grows to fit every button row, plus 30 pixels for the tab
                 // header.
-                panelBottom.Height = sty + btnSize.Height + 30;
+                panelBottom.Height = curBtnLocationY + btnSize.Height + 30;
             }
         }
         private void HighSpeed_Resize(object sender, EventArgs e)

@@ -124,9 +124,9 @@ namespace ModuleSensor
 
                 if (Common.bolSearchDevice)
                 {
-                    Thread thdDemo = new Thread(new ThreadStart(searchThread));
-                    thdDemo.IsBackground = true;
-                    thdDemo.Start();
+                    Thread thdSearch = new Thread(new ThreadStart(searchThread));
+                    thdSearch.IsBackground = true;
+                    thdSearch.Start();
                 }
 
             }

@@ -109,12 +109,12 @@ namespace ModuleSensor
                     // Decimal bytes from BitConverter are already low byte first.
                     if (chkHex.Checked)
                     {
-                        List<byte> lBytes2 = new List<byte>();
+                        List<byte> lBytesReversed = new List<byte>();
                         for (int i = lBytes.Count - 1; i >= 0; i--)
                         {
-                            lBytes2.Add(lBytes[i]);
+                            lBytesReversed.Add(lBytes[i]);
                         }
-                        datas = lBytes2.ToArray();
+                        datas = lBytesReversed.ToArray();
                     }
                     bOk = true;
                 }
@@ -215,7 +215,7 @@ namespace ModuleSensor
             {
                 try
                 {
-                    string vt = "";
+                    string valText = "";
                     if (chkHex.Checked)
                     {
                         byte[] bytes;
@@ -225,17 +225,17 @@ namespace ModuleSensor
                             bytes = BitConverter.GetBytes(short.Parse(val));
                         for (int i = bytes.Length - 1; i >= 0; i--)
                         {
-                            vt += (bytes[i].ToString("x2") + " ");
+                            valText += (bytes[i].ToString("x2") + " ");
                         }
                     }
                     else
                     {
                         if (Convert.ToInt32(val, 16) > short.MaxValue)
-                            vt = Convert.ToInt32(val, 16).ToString();
+                            valText = Convert.ToInt32(val, 16).ToString();
                         else
-                            vt = Convert.ToInt16(val, 16).ToString();
+                            valText = Convert.ToInt16(val, 16).ToString();
                     }
-                    this.txtVal.Text = vt.Trim();
+                    this.txtVal.Text = valText.Trim();
                 }
                 catch (System.Exception)
                 {

@@ -18,7 +18,7 @@ namespace ModuleSensor
         private byte cMode = 1;
         Label tipMessage = new Label();
         Size btnSize = new Size(90, 25);
-        bool bolIniXOK = false;
+        bool bolIniGridOK = false;
         int ReadInterval = 0;//设备间隔读取时间
         bool bolReading = false;
         /// <summary>
@@ -403,9 +403,9 @@ namespace ModuleSensor
         {
 
             uRegTextBox1.setValue("", 0, "", 0, true);
-            // bolIniXOK is false after ClearAll, so the fixed columns and register rows are
+            // bolIniGridOK is false after ClearAll, so the fixed columns and register rows are
             // rebuilt only after a clear.
-            if (!bolIniXOK)
+            if (!bolIniGridOK)
             {
                 DeviceList.Clear();
                 dataView1.AddColumns(Common.LanguageC.getResult("选择", "message"), DataGridViewContentAlignment.MiddleCenter, "", 25, 1);
@@ -420,7 +420,7 @@ namespace ModuleSensor
                 dataView1.AddColumns(Common.LanguageC.getResult("转换后值", "message"), DataGridViewContentAlignment.MiddleCenter, "【" + deviceId + "】" + Common.LanguageC.getResult("设备", "message"), -1, 0);//暂时手动设置宽度（原始值+值+成功失败+间距10Px）
                 dataView1.AddColumns(Common.LanguageC.getResult("状态", "message"), DataGridViewContentAlignment.MiddleCenter, "【" + deviceId + "】" + Common.LanguageC.getResult("设备", "message"), 45, 0);//暂时手动设置宽度（原始值+值+成功失败+间距10Px）
                 DeviceList.Add(deviceId);
-                if (!bolIniXOK)
+                if (!bolIniGridOK)
                 {
                     // Rows, selections and cell keys are reset together because all three are
                     // indexed by the same row order.
@@ -447,7 +447,7 @@ namespace ModuleSensor
                             thisIndex++;
                         }
                     }
-                    bolIniXOK = true;
+                    bolIniGridOK = true;
                 }
                 //对该设备上的寄存器进行的数据区进行创建
                 for (int i = 0; i < RegRowList.Count; i++)
@@ -505,7 +505,7 @@ namespace ModuleSensor
             bolReading = false;
             btnRead.Text = Common.LanguageC.getResult("循环读取", "message");  
             Common.DelayTimes(200);
-            bolIniXOK = false;
+            bolIniGridOK = false;
             dataView1.ClearAll();
             panel3.Enabled = false;
         }
