@@ -8,16 +8,16 @@ namespace DllJavaMethod
     public partial class Uweb : UserControl
     {
         private int FuncId;
-        WebBrowser webser = new WebBrowser();
+        WebBrowser webBrowser = new WebBrowser();
         public Uweb()
         {
             InitializeComponent();
 
-            iniX();
+            iniScript();
         }
-        void iniX()
+        void iniScript()
         {
-            webser.Navigate("about:blank");
+            webBrowser.Navigate("about:blank");
             StringBuilder DocumentText = new StringBuilder();
             DocumentText.Append("<script type=@text/javascript@>");
             DocumentText.Append("function commonFun(v,strFunction)");
@@ -45,7 +45,7 @@ namespace DllJavaMethod
             DocumentText.Append("}");
             DocumentText.Append("\r\n");
             DocumentText.Append("</script>");
-            webser.Document.Write(DocumentText.ToString().Replace("@", "\"").Replace("&lt;","<").Replace("&gt;",">").Replace("&amp;","&").Replace("&apos;","\'").Replace("&quot;","\""));
+            webBrowser.Document.Write(DocumentText.ToString().Replace("@", "\"").Replace("&lt;","<").Replace("&gt;",">").Replace("&amp;","&").Replace("&apos;","\'").Replace("&quot;","\""));
         }
         public bool bCallFunc(string paramValue, string funSubStr, out string strResult)
         {
@@ -55,7 +55,7 @@ namespace DllJavaMethod
             try
             {
                 string[] args = new string[] { paramValue, funSubStr.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&amp;", "&").Replace("&apos;", "\'").Replace("&quot;", "\"") };//执行的方法名，传递的参数
-                strResult = webser.Document.InvokeScript("commonFun", args).ToString();//执行脚本
+                strResult = webBrowser.Document.InvokeScript("commonFun", args).ToString();//执行脚本
                 bOk = true;
             }
             catch (Exception e)
@@ -76,7 +76,7 @@ namespace DllJavaMethod
                 DocumentText.Append("function commonFun" + FuncId + "(x)" + strFuncBody.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&amp;", "&").Replace("&apos;", "\'").Replace("&quot;", "\""));
                 DocumentText.Append("\r\n");
                 DocumentText.Append("</script>");
-                webser.Document.Write((DocumentText.ToString().Replace("@", "\"")));
+                webBrowser.Document.Write((DocumentText.ToString().Replace("@", "\"")));
                 FuncId++;
             }
             return iFuncId;
@@ -91,7 +91,7 @@ namespace DllJavaMethod
                 try
                 {
                     object[] args = new object[] { paramValue };//执行的方法名，传递的参数
-                    strResult = webser.Document.InvokeScript("commonFun" + iFuncId, args).ToString();//执行脚本
+                    strResult = webBrowser.Document.InvokeScript("commonFun" + iFuncId, args).ToString();//执行脚本
                     bOk = true;
                 }
                 catch (Exception e)

@@ -84,21 +84,21 @@ namespace LanguageConversion
                                             DataValKeyConn.Add(key, node2.InnerText.Substring(pos + 1));
                                     }
                                 }
-                                catch (Exception ass)
+                                catch (Exception ex)
                                 {
-                                    Console.WriteLine("v.ChildNodes Error:" + ass.Message);
+                                    Console.WriteLine("v.ChildNodes Error:" + ex.Message);
                                 }
                             }
                         }
-                        catch (Exception ass)
+                        catch (Exception ex)
                         {
-                            Console.WriteLine("root.ChildNodes Error:" + ass.Message);
+                            Console.WriteLine("root.ChildNodes Error:" + ex.Message);
                         }
                     }
                 }
-                catch (Exception ess)
+                catch (Exception ex)
                 {
-                    Console.WriteLine("loadXmlData Error:" + ess.Message);
+                    Console.WriteLine("loadXmlData Error:" + ex.Message);
                 }
             }
             xmlDocument = null;
