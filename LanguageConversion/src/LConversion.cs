@@ -156,7 +156,7 @@ namespace LanguageConversion
             //StatusStrip
             if (ctrl.GetType().Name == "StatusStrip")
             {
-                foreach (ToolStripItem item in ((StatusStrip)((object)ctrl)).Items)
+                foreach (ToolStripItem item in ((StatusStrip)ctrl).Items)
                 {
                     if (item.Text.Trim() != string.Empty)
                     {
@@ -253,10 +253,9 @@ namespace LanguageConversion
         {
             {
                 obj.Text = getResult(obj.Text, groupName);
-                ToolStripMenuItem SubMenuitem = obj;
-                if (SubMenuitem.DropDownItems.Count > 0)
+                if (obj.DropDownItems.Count > 0)
                 {
-                    foreach (ToolStripItem item in SubMenuitem.DropDownItems)
+                    foreach (ToolStripItem item in obj.DropDownItems)
                     {
                         ToolStripMenuItem temp = item as ToolStripMenuItem;
                         // Items with sub-items recurse, which translates their own Text inside
@@ -268,7 +267,7 @@ namespace LanguageConversion
                         }
                         else
                         {
-                            (item).Text = getResult((item).Text, groupName);
+                            item.Text = getResult(item.Text, groupName);
                         }
                     }
                 }

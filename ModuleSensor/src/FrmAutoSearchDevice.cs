@@ -54,7 +54,7 @@ namespace ModuleSensor
                     byte[] rData = new byte[ ] { };
                     // Only an address whose read returns 0 is queued; other addresses are skipped
                     // without waiting.
-                    if (Common.SAgreement.getRead((byte)i, (ushort)0, 1, ref rData) == SensorAgreement.Agreement.CALLCORRECT)
+                    if (Common.SAgreement.getRead((byte)i, 0, 1, ref rData) == SensorAgreement.Agreement.CALLCORRECT)
                     {
                         // Status is reset to 0 before queuing so the wait below can see a fresh
                         // answer for this address.

@@ -662,7 +662,7 @@ namespace ModuleSensor
                         }
                         if (Common.curMode == 1)
                         {
-                            index = Common.SAgreement.getData(btArrayTemp, ref import, (byte)0xff);
+                            index = Common.SAgreement.getData(btArrayTemp, ref import, 0xff);
 
                             // Each decoded frame in import is applied to the register slot of the
                             // command most recently dequeued by the sender thread, so a reply that

@@ -704,19 +704,17 @@ namespace ModuleSensor
 
         private void uTablePanel1_UCellMouseMove(int cIndex, Point loca)
         {
-            int index = cIndex;
-
-            if (Common.highSpeedXML.columnArr[index].describe != "")
+            if (Common.highSpeedXML.columnArr[cIndex].describe != "")
             {
-                tipMessage.Text = Common.highSpeedXML.columnArr[index].describe;
+                tipMessage.Text = Common.highSpeedXML.columnArr[cIndex].describe;
                 tipMessage.Visible = true;
                 // The cell height comes from the number of rows, which is the last column's row
                 // plus 1. The tooltip is placed just under the hovered cell.
                 int trow = uTablePanel1.Height / (Common.highSpeedXML.columnArr[Common.highSpeedXML.columnArr.Count - 1].irow + 1);
                 int tcol = uTablePanel1.Width / Common.highSpeedXML.RColCount;
                 int x, y;
-                y = (Common.highSpeedXML.columnArr[index].irow + 1) * trow;
-                x = Common.highSpeedXML.columnArr[index].icol * tcol;
+                y = (Common.highSpeedXML.columnArr[cIndex].irow + 1) * trow;
+                x = Common.highSpeedXML.columnArr[cIndex].icol * tcol;
 
                 tipMessage.Location = new System.Drawing.Point(x + 5, y + 25);
                 tipMessage.Width = tcol - 5;

@@ -161,7 +161,7 @@ namespace ModuleSensor
             {
                 if (Common.curMode != 1) break;
                 if (Common.bolSearchDevice == false) break;
-                if (Common.SAgreement.getRead((byte)i, (ushort)0, 1, ref cmdByte) == SensorAgreement.Agreement.CALLCORRECT)
+                if (Common.SAgreement.getRead((byte)i, 0, 1, ref cmdByte) == SensorAgreement.Agreement.CALLCORRECT)
                 {
                     Common.modbusXML.RegArr[i].statu = 0;
 

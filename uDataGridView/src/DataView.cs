@@ -507,7 +507,7 @@ namespace uDataGridView
             }
 
             CellValueArr = CVList.ToArray();
-            return CVList.Count > 0 ? true : false;
+            return CVList.Count > 0;
         }
 
         private void dGView_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
