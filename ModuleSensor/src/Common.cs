@@ -242,34 +242,34 @@ namespace ModuleSensor
                     iVal = 111 + int.Parse(strKey.Substring(1));
                     break;
                 case "ESC":
-                    iVal = 27;
+                    iVal = (int)Keys.Escape;
                     break;
                 case "SPACE":
-                    iVal = 32;
+                    iVal = (int)Keys.Space;
                     break;
                 case "ENTER":
-                    iVal = 13;
+                    iVal = (int)Keys.Enter;
                     break;
                 case "SHIFT":
-                    iVal = 16;//SHIFT键
+                    iVal = (int)Keys.ShiftKey;//SHIFT键
                     break;
                 case "CTRL":
-                    iVal = 17;//CTRL键
+                    iVal = (int)Keys.ControlKey;//CTRL键
                     break;
                 case "ALT":
-                    iVal = 18;//ALT键
+                    iVal = (int)Keys.Menu;//ALT键
                     break;
                 case "上":
-                    iVal = 38;//上箭头
+                    iVal = (int)Keys.Up;//上箭头
                     break;
                 case "下":
-                    iVal = 40;//下箭头
+                    iVal = (int)Keys.Down;//下箭头
                     break;
                 case "左":
-                    iVal = 37;//左箭头
+                    iVal = (int)Keys.Left;//左箭头
                     break;
                 case "右":
-                    iVal = 39;//右箭头
+                    iVal = (int)Keys.Right;//右箭头
                     break;
             }
 

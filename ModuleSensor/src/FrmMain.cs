@@ -104,9 +104,9 @@ namespace ModuleSensor
                     int keyValue = e.KeyValue;
                     // Numpad digits (96 to 105) are mapped to the top-row digit codes (48 to 57),
                     // so a hotkey for "1" fires from either key.
-                    if (keyValue >= 96 && keyValue <= 105)
+                    if (keyValue >= (int)Keys.NumPad0 && keyValue <= (int)Keys.NumPad9)
                     {
-                        keyValue -= 48;
+                        keyValue -= Keys.NumPad0 - Keys.D0;
                     }
                     if (Common.asciiXML.commandArr[i].hotkey == keyValue)
                     {
@@ -125,9 +125,9 @@ namespace ModuleSensor
                 for (int i = 0; i < Common.modbusXML.commandArr.Count; i++)
                 {
                     int keyValue = e.KeyValue;
-                    if (keyValue >= 96 && keyValue <= 105)
+                    if (keyValue >= (int)Keys.NumPad0 && keyValue <= (int)Keys.NumPad9)
                     {
-                        keyValue -= 48;
+                        keyValue -= Keys.NumPad0 - Keys.D0;
                     }
                     if (Common.modbusXML.commandArr[i].hotkey == keyValue)
                     {
@@ -169,70 +169,70 @@ namespace ModuleSensor
             switch (strKey.ToUpper())
             {
                 case "F1":
-                    iKey = 112;
+                    iKey = (int)Keys.F1;
                     break;
                 case "F2":
-                    iKey = 113;
+                    iKey = (int)Keys.F2;
                     break;
                 case "F3":
-                    iKey = 114;
+                    iKey = (int)Keys.F3;
                     break;
                 case "F4":
-                    iKey = 115;
+                    iKey = (int)Keys.F4;
                     break;
                 case "F5":
-                    iKey = 116;
+                    iKey = (int)Keys.F5;
                     break;
                 case "F6":
-                    iKey = 117;
+                    iKey = (int)Keys.F6;
                     break;
                 case "F7":
-                    iKey = 118;
+                    iKey = (int)Keys.F7;
                     break;
                 case "F8":
-                    iKey = 119;
+                    iKey = (int)Keys.F8;
                     break;
                 case "F9":
-                    iKey = 120;
+                    iKey = (int)Keys.F9;
                     break;
                 case "F10":
-                    iKey = 121;
+                    iKey = (int)Keys.F10;
                     break;
                 case "F11":
-                    iKey = 122;
+                    iKey = (int)Keys.F11;
                     break;
                 case "F12":
-                    iKey = 123;
+                    iKey = (int)Keys.F12;
                     break;
                 case "ESC":
-                    iKey = 27;
+                    iKey = (int)Keys.Escape;
                     break;
                 case "SPACE":
-                    iKey = 32;
+                    iKey = (int)Keys.Space;
                     break;
                 case "ENTER":
-                    iKey = 13;
+                    iKey = (int)Keys.Enter;
                     break;
                 case "SHIFT":
-                    iKey = 16;
+                    iKey = (int)Keys.ShiftKey;
                     break;
                 case "CTRL":
-                    iKey = 17;
+                    iKey = (int)Keys.ControlKey;
                     break;
                 case "ALT":
-                    iKey = 18;
+                    iKey = (int)Keys.Menu;
                     break;
                 case "上":
-                    iKey = 38;
+                    iKey = (int)Keys.Up;
                     break;
                 case "下":
-                    iKey = 40;
+                    iKey = (int)Keys.Down;
                     break;
                 case "左":
-                    iKey = 37;
+                    iKey = (int)Keys.Left;
                     break;
                 case "右":
-                    iKey = 39;
+                    iKey = (int)Keys.Right;
                     break;
                 default:
                     break;
