@@ -408,7 +408,7 @@ namespace ModuleSensor
                                     #region write record file
                                     if (Common.bRecordFlag == 2)
                                     {
-                                        Common.swAccelerate.Write(TempStrlst.ToString());
+                                        Common.swRecord.Write(TempStrlst.ToString());
                                     }
                                     #endregion
                                 }));

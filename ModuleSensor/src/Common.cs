@@ -60,13 +60,13 @@ namespace ModuleSensor
         /// </summary>
         public static bool bolExit = false;
         /// <summary>
-        /// 加速度数据记录标志
+        /// 数据记录标志
         /// </summary>
         public static byte bRecordFlag = 0;
         /// <summary>
-        /// 加速度数据记录对象
+        /// 数据记录对象
         /// </summary>
-        public static StreamWriter swAccelerate = null;
+        public static StreamWriter swRecord = null;
         /// <summary>
         /// 串口日志
         /// </summary>

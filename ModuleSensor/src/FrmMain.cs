@@ -1184,7 +1184,7 @@ namespace ModuleSensor
                 } 
                 // The file name has second precision, so two recordings started in the same second
                 // use the same path and the second overwrites the first.
-                Common.swAccelerate = new StreamWriter(Common.strlogFile);
+                Common.swRecord = new StreamWriter(Common.strlogFile);
                 Common.bRecordFlag = 1;
                 toolRecordDataStripMenuItem.Text = Common.LanguageC.getResult("保存数据","message");
                 
@@ -1197,8 +1197,8 @@ namespace ModuleSensor
                 Common.bRecordFlag = 0;
                 toolRecordDataStripMenuItem.Text = Common.LanguageC.getResult("记录数据", "message");
                 
-                Common.swAccelerate.Flush();
-                Common.swAccelerate.Close();
+                Common.swRecord.Flush();
+                Common.swRecord.Close();
                 if (preFlag == 2)
                 {
                     if (Common.bShowDialogResult("打开记录文件？", 3))

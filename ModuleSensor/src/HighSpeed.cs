@@ -579,7 +579,7 @@ namespace ModuleSensor
                                 {
                                     // One chunk per pass is written to the log, which holds every
                                     // frame dequeued while the flag was 2.
-                                    Common.swAccelerate.Write(TempStrlst.ToString());
+                                    Common.swRecord.Write(TempStrlst.ToString());
                                 }
                             }));
 

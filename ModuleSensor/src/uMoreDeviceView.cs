@@ -829,7 +829,7 @@ namespace ModuleSensor
                         }
                         if (Common.bRecordFlag == 2)
                         {
-                            Common.swAccelerate.Write(sb.ToString());
+                            Common.swRecord.Write(sb.ToString());
                         }
                         for (int j = 0; j < rawDatas.Length; j++)
                         {
